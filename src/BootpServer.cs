@@ -246,7 +246,7 @@ namespace ZalviRel
 
                 messanger.clientMac = chaddr;
 
-                if (chaddr.Equals(DEFAULT_MAC) == true)
+                if (chaddr.Equals(DEFAULT_MAC, StringComparison.OrdinalIgnoreCase) == true)
                 {
                     newClient = true;
                 }

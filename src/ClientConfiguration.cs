@@ -646,10 +646,11 @@ namespace ZalviRel
         {
             // set preference combobox data table row 
             mPreferencesRow = mClientsDatabaseActions.mPrefDataView.Table.Rows[0];
-            // Columns must exist before the data source is assigned, because AutoGenerateColumns
-            // is turned off inside and the columns bind by DataPropertyName.
-            InitializeDgv();
+            // The binding source holds the table before InitializeDgv binds the grid to it, and
+            // the grid's columns exist before that, because AutoGenerateColumns is turned off
+            // inside and the columns bind by DataPropertyName.
             mBindingSource.DataSource = mClientsDatabaseActions.allClientsDataTable;
+            InitializeDgv();
             
             // Check if rows exist
             if (dgvClients.Rows.Count == 0)

@@ -97,7 +97,7 @@ namespace ZalviRel
                 {
                     // At 0, the label uses the selection fore color on the current row so it stays
                     // readable on the highlight.
-                    if (this.DataGridView.CurrentRow.Index == rowIndex)
+                    if (this.DataGridView.CurrentRow != null && this.DataGridView.CurrentRow.Index == rowIndex)
                         g.DrawString(((int)value).ToString() + "%", cellStyle.Font,
                             new SolidBrush(cellStyle.SelectionForeColor), cellBounds.X + 35, cellBounds.Y + 2);
                     else
@@ -113,7 +113,7 @@ namespace ZalviRel
 
                 // Both branches draw an empty string, so nothing visible is added on top of the
                 // background.
-                if (this.DataGridView.CurrentRow.Index == rowIndex)
+                if (this.DataGridView.CurrentRow != null && this.DataGridView.CurrentRow.Index == rowIndex)
                     g.DrawString(string.Empty, cellStyle.Font,
                         brushForeground, cellBounds.X + 35, cellBounds.Y + 2);
                 else

@@ -232,7 +232,6 @@ namespace ZalviRel
             // 
             this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
-            this.AutoSize = true;
             this.ClientSize = new System.Drawing.Size(519, 396);
             this.CloseButton = false;
             this.CloseButtonVisible = false;

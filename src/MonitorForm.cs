@@ -63,8 +63,7 @@ namespace ZalviRel
         public MonitorForm()
         {
             InitializeComponent();
-            // The table must exist before InitializeDgv, which adds its columns and binds the grid
-            // to mBindingSource.
+            // The table must exist before InitializeDgv, which adds its columns.
             this.mDgvDataTable = new DataTable();
             this.mBindingSource = new BindingSource();
             this.dgvMonitorForm.AllowUserToAddRows = false;
@@ -74,6 +73,11 @@ namespace ZalviRel
             // name the Date and Time columns.
             this.mBindingSource.DataSource = this.mDgvDataTable;
             this.mBindingSource.Sort = "Date, Time DESC"; //The "DESC" sorts the Time column in descending order.
+
+            // The grid shows the binding source rather than the table, so the Date/Time sort
+            // applies to what the operator sees. It is bound once the binding source holds the
+            // table, so its columns find their DataPropertyName (Mono binds them only then).
+            this.dgvMonitorForm.DataSource = this.mBindingSource;
 
             this.mTftpPrivateSevers = new Dictionary<int, BackgroundWorker>();
 
@@ -430,9 +434,6 @@ namespace ZalviRel
             ProgressBar.ReadOnly = true;
             this.dgvMonitorForm.Columns.Add(ProgressBar);
 
-            // The grid shows the binding source rather than the table, so the Date/Time sort
-            // applies to what the operator sees.
-            this.dgvMonitorForm.DataSource = this.mBindingSource;
         }
 
         //DoWork
