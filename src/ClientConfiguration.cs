@@ -1268,11 +1268,11 @@ namespace ZalviRel
         private void GetCmpVersionFromFile()
         {
             // Check if file exists 
-            if (File.Exists(mPreferencesRow[0].ToString() + " \\" + comboBoxBootpFile.Text))
+            if (File.Exists(mPreferencesRow[0].ToString() + "\\" + comboBoxBootpFile.Text))
             {
                 // Both tag reads below seek the underlying stream before any read through the
                 // reader.
-                using (StreamReader sr = File.OpenText(mPreferencesRow[0].ToString() + " \\" + comboBoxBootpFile.Text))
+                using (StreamReader sr = File.OpenText(mPreferencesRow[0].ToString() + "\\" + comboBoxBootpFile.Text))
                 {
                     //Read the end os the file to see if CAD exist
                     if (sr.BaseStream.Length > LINUX_VERSION_TAG_LENGTH)

@@ -14,7 +14,14 @@ namespace ZalviRel
         static void Main()
         {
             Application.EnableVisualStyles();
+            Application.Run(CreateMainForm());
+        }
 
+        /// <summary>
+        /// Builds the main window with its panes, as Main runs it.
+        /// </summary>
+        internal static Form CreateMainForm()
+        {
             Form mainForm = new Form();
             mainForm.Text = Application.ProductName;
             mainForm.Size = new Size(1100, 720);
@@ -39,7 +46,7 @@ namespace ZalviRel
             monitorForm.ViewClientDetailesFromMonitor += clientConfiguration.ViewClientDetailesFromMonitor;
             monitorForm.Initialize(mainDockPanel, databaseActions);
 
-            Application.Run(mainForm);
+            return mainForm;
         }
     }
 }
