@@ -413,6 +413,7 @@ namespace ZalviRel
             // 
             this.comboBoxIniFile.Anchor = System.Windows.Forms.AnchorStyles.Top;
             this.comboBoxIniFile.FormattingEnabled = true;
+            this.comboBoxIniFile.DisplayMember = "Name";
             this.comboBoxIniFile.Location = new System.Drawing.Point(96, 220);
             this.comboBoxIniFile.Name = "comboBoxIniFile";
             this.comboBoxIniFile.Size = new System.Drawing.Size(172, 21);
@@ -443,6 +444,7 @@ namespace ZalviRel
             // 
             this.comboBoxBootpFile.DropDownWidth = 200;
             this.comboBoxBootpFile.FormattingEnabled = true;
+            this.comboBoxBootpFile.DisplayMember = "Name";
             this.comboBoxBootpFile.Location = new System.Drawing.Point(96, 167);
             this.comboBoxBootpFile.Name = "comboBoxBootpFile";
             this.comboBoxBootpFile.Size = new System.Drawing.Size(172, 21);
