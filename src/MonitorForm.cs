@@ -232,6 +232,8 @@ namespace ZalviRel
                 foreach (String interf in LocalNetworkInterfaces.Keys)
                 {  
                     localIp = LocalNetworkInterfaces[interf];
+                    // An interface without a gateway has no entry there; it gets 0.0.0.0, as in Preferences.
+                    string localGateway = LocalNetworkInterfacesGateway.ContainsKey(interf) ? LocalNetworkInterfacesGateway[interf].ToString() : "0.0.0.0";
                     // The message is modal, so startup waits until the operator acknowledges the
                     // substitution.
                     MessageBox.Show("ZalviRel uses " + prefIp.ToString() +" as default TFTP server.\n " +
@@ -249,7 +251,7 @@ namespace ZalviRel
                          preferencesRow[4].ToString(),
                          interf,
                          LocalNetworkInterfacesMask[interf].ToString(),
-                         LocalNetworkInterfacesGateway[interf].ToString(),
+                         localGateway,
                          LocalNetworkInterfaces[interf].ToString(),
                          preferencesRow[9].ToString(),
                          preferencesRow[10].ToString(),
@@ -266,7 +268,7 @@ namespace ZalviRel
 
 
                     //execute an update on the clients database table to the new local ip address
-                    UpdateClientResult result = mClientsDatabaseActions.UpdateClientWithNewNetworkInterfaceInfo(LocalNetworkInterfaces[interf].ToString(), LocalNetworkInterfacesMask[interf].ToString(), LocalNetworkInterfacesGateway[interf].ToString());                        
+                    UpdateClientResult result = mClientsDatabaseActions.UpdateClientWithNewNetworkInterfaceInfo(LocalNetworkInterfaces[interf].ToString(), LocalNetworkInterfacesMask[interf].ToString(), localGateway);                        
                     // The clients table is updated to the same interface's IP, mask and gateway,
                     // so client records and preferences agree after a substitution.
                     if (result == UpdateClientResult.CannotSaveToFileError)

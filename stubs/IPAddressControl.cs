@@ -9,7 +9,7 @@ using System.Windows.Forms;
 
 namespace IPAddressControlLib
 {
-    public class IPAddressControl : UserControl
+    public class IPAddressControl : Panel
     {
         private readonly TextBox[] mOctets = new TextBox[4];
 
@@ -19,6 +19,7 @@ namespace IPAddressControlLib
             {
                 mOctets[i] = new TextBox { BorderStyle = BorderStyle.None, MaxLength = 3, TextAlign = HorizontalAlignment.Center };
                 mOctets[i].TextChanged += (sender, e) => OnTextChanged(EventArgs.Empty);
+                mOctets[i].KeyPress += Octet_KeyPress;
             }
             Controls.AddRange(mOctets);
         }
@@ -41,6 +42,21 @@ namespace IPAddressControlLib
                 string[] parts = (value ?? string.Empty).Split('.');
                 for (int i = 0; i < mOctets.Length; i++)
                     mOctets[i].Text = i < parts.Length ? parts[i] : string.Empty;
+            }
+        }
+
+        // A dot typed in an octet moves on to the next one.
+        private void Octet_KeyPress(object sender, KeyPressEventArgs e)
+        {
+            int next = Array.IndexOf(mOctets, sender) + 1;
+            if (e.KeyChar == '.')
+            {
+                e.Handled = true;
+                if (next < mOctets.Length)
+                {
+                    mOctets[next].Focus();
+                    mOctets[next].SelectAll();
+                }
             }
         }
 

@@ -56,6 +56,8 @@ namespace PlainDockTheme
 
             protected override void EnsureTabVisible(IDockContent content) { }
 
+            protected override void OnRefreshChanges() { Invalidate(); }
+
             protected override int HitTest(Point point)
             {
                 for (int i = 0; i < Tabs.Count; i++)
@@ -103,6 +105,8 @@ namespace PlainDockTheme
             public Caption(DockPane pane) : base(pane) { }
 
             protected override int MeasureHeight() { return Font.Height + 6; }
+
+            protected override void OnRefreshChanges() { Invalidate(); }
 
             protected override void OnPaint(PaintEventArgs e)
             {
