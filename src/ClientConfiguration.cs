@@ -694,9 +694,10 @@ namespace ZalviRel
             // boxes showing their previous text.
             if (preferencesDirtctory.Exists)
             {
-                // Setting this text raises TextChanged, which reads the CMP version tag of the
-                // named file into the label.
+                // The CMP version tag of the named file is read into the label here, since Mono
+                // raises no TextChanged when the text names the item last chosen in the drop-down.
                 comboBoxBootpFile.Text = dataGridViewRow.Cells[6].Value.ToString();
+                GetCmpVersionFromFile();
                 FileInfo[] cmpFiles = preferencesDirtctory.GetFiles(mPreferencesRow[1].ToString());
                 comboBoxBootpFile.Items.Clear();
                 comboBoxBootpFile.Items.AddRange(cmpFiles);

@@ -515,6 +515,8 @@ namespace ZalviRel
             // A BootP row has no transfer, so its progress is fixed at -1.
             row[7] = -1;
             this.mDgvDataTable.Rows.Add(row);
+            // Mono sizes the AllCells columns, and the Fill columns to the rest, only on layout.
+            this.dgvMonitorForm.PerformLayout();
 
             if (stuckToBottom)
             {
@@ -545,6 +547,7 @@ namespace ZalviRel
             row[6] = "";
             row[7] = progress;
             this.mDgvDataTable.Rows.Add(row);
+            this.dgvMonitorForm.PerformLayout();
 
             if (stuckToBottom)
             {
@@ -635,6 +638,7 @@ namespace ZalviRel
             // refreshes from the binding.
             row[4] = messageObj.clientStatus.ToString();
             row[7] = progressPercentage;
+            this.dgvMonitorForm.PerformLayout();
         }
 
         private void privateTftpServerBgw_DoWork(object sender, DoWorkEventArgs e)

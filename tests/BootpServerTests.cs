@@ -99,6 +99,22 @@ namespace ZalviRel.Tests
         }
 
         [Fact]
+        public void LoggedRowFitsTheAllCellsColumnsAndTheFillColumnsTakeTheRest()
+        {
+            int rowsBefore = RowCount();
+            Assert.NotNull(ExchangeThroughRelay("00-90-8f-10-00-01"));
+            NewRow(rowsBefore);
+
+            DataGridView grid = TestSupport.Get<DataGridView>(program.Monitor, "dgvMonitorForm");
+            int[] overflows = program.Ui(() => grid.Columns.Cast<DataGridViewColumn>().Take(4).Select(column =>
+                grid.Rows.Cast<DataGridViewRow>().Max(row => row.Cells[column.Index].PreferredSize.Width) - column.Width).ToArray());
+            Assert.All(overflows, overflow => Assert.True(overflow <= 0));
+            int used = program.Ui(() => grid.Columns.Cast<DataGridViewColumn>().Sum(column => column.Width));
+            int width = program.Ui(() => grid.ClientSize.Width);
+            Assert.InRange(used, width - SystemInformation.VerticalScrollBarWidth - 8, width);
+        }
+
+        [Fact]
         public void RequestWithItsOwnAddressIsAnsweredThere()
         {
             int rowsBefore = RowCount();

@@ -167,6 +167,13 @@ namespace ZalviRel.Tests
                 Assert.Empty(Click("btnApply"));
                 DataRow client = new DatabaseActions().SelectByMac("00-90-8f-23-00-01");
                 Assert.Equal(new object[] { "linux.cmp", "", false }, new[] { client[6], client[7], client[8] });
+
+                // Whatever was picked in the drop-down before, selecting the client reads its version.
+                program.Ui(() => TestSupport.Call(pane, "comboBoxBootpFile_DropDown", cmpFiles, EventArgs.Empty));
+                program.Ui(() => cmpFiles.SelectedIndex = cmpFiles.Items.Cast<FileInfo>().ToList().FindIndex(file => file.Name == "linux.cmp"));
+                Click("buttonAddClient");
+                Select("00-90-8f-23-00-01");
+                Assert.Equal("7.20A.040 (Linux)", program.Ui(() => version.Text));
             }
             finally
             {
