@@ -636,9 +636,14 @@ namespace ZalviRel
             DataRow row = this.mDgvDataTable.Rows.Find(messageObj.clientId);
             // Writes the status name and percentage straight into the bound row, and the grid
             // refreshes from the binding.
+            bool statusChanged = !row[4].Equals(messageObj.clientStatus.ToString());
             row[4] = messageObj.clientStatus.ToString();
             row[7] = progressPercentage;
-            this.dgvMonitorForm.PerformLayout();
+            // The layout measures every row, so it runs for a new status, not for each progress step.
+            if (statusChanged)
+            {
+                this.dgvMonitorForm.PerformLayout();
+            }
         }
 
         private void privateTftpServerBgw_DoWork(object sender, DoWorkEventArgs e)
