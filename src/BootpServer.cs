@@ -151,6 +151,8 @@ namespace ZalviRel
 
                     mRequestReceived = false;
                 }
+
+                udpClient.Close();
             }
             catch (SocketException)
             {
@@ -486,6 +488,10 @@ namespace ZalviRel
 
         private void StrIpToByteArrayIp(string ipAddress, byte[] byteArray, int index)
         {
+            // An empty address, as StrIpToBytePointerIp takes it, leaves the four bytes at zero.
+            if (ipAddress.Equals(string.Empty) == true)
+                return;
+
             string[] ip = ipAddress.Split('.');
 
             int j = index;

@@ -985,7 +985,7 @@ namespace ZalviRel
                             return false;
                         case InsertNewClientResult.CannotSaveToFileError:
                             MessageBox.Show("Failed to save client configuration to database.", "Database Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
-                            break;
+                            return false;
                         case InsertNewClientResult.InsertComplited:
                             // After a successful insert the new row is found by its MAC and
                             // selected. That raises SelectionChanged, which puts the panel back
@@ -1025,8 +1025,8 @@ namespace ZalviRel
                             checkBoxIsActive.Checked,
                             string.Empty);
 
-                    // A clash with another active client's IP returns false; the other results
-                    // leave the switch and reach the final return true.
+                    // A clash with another active client's IP or a failed save returns false; a
+                    // completed update leaves the switch and reaches the final return true.
                     UpdateClientResult updateAnwser = mClientsDatabaseActions.Update(updatedClientInformation);
                     switch (updateAnwser)
                     {
@@ -1037,7 +1037,7 @@ namespace ZalviRel
                             return false;
                         case UpdateClientResult.CannotSaveToFileError:
                             MessageBox.Show("Failed to save client configuration to database.", "Database Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
-                            break;
+                            return false;
                     }
                 }
             }

@@ -87,8 +87,9 @@ namespace ZalviRel
                     // The bar is inset 2 pixels on each side. Example: 40 in a cell 100 wide gives
                     // 0.4 * 100 - 4 = 36 pixels of width starting at X+2, with the label drawn at
                     // X+35.
-                    g.FillRectangle(new SolidBrush(Color.FromArgb(163, 189, 242)) , cellBounds.X + 2, cellBounds.Y + 2,
-                        Convert.ToInt32((percentage * cellBounds.Width) - 4), cellBounds.Height - 4);
+                    using (Brush brushBar = new SolidBrush(Color.FromArgb(163, 189, 242)))
+                        g.FillRectangle(brushBar, cellBounds.X + 2, cellBounds.Y + 2,
+                            Convert.ToInt32((percentage * cellBounds.Width) - 4), cellBounds.Height - 4);
 
                     g.DrawString(((int)value).ToString() + "%", cellStyle.Font,
                         brushForeground, cellBounds.X + 35, cellBounds.Y + 2);
@@ -98,8 +99,9 @@ namespace ZalviRel
                     // At 0, the label uses the selection fore color on the current row so it stays
                     // readable on the highlight.
                     if (this.DataGridView.CurrentRow != null && this.DataGridView.CurrentRow.Index == rowIndex)
-                        g.DrawString(((int)value).ToString() + "%", cellStyle.Font,
-                            new SolidBrush(cellStyle.SelectionForeColor), cellBounds.X + 35, cellBounds.Y + 2);
+                        using (Brush brushSelection = new SolidBrush(cellStyle.SelectionForeColor))
+                            g.DrawString(((int)value).ToString() + "%", cellStyle.Font,
+                                brushSelection, cellBounds.X + 35, cellBounds.Y + 2);
                     else
                         g.DrawString(((int)value).ToString() + "%", cellStyle.Font,
                             brushForeground, cellBounds.X + 35, cellBounds.Y + 2);
@@ -120,6 +122,8 @@ namespace ZalviRel
                     g.DrawString(String.Empty, cellStyle.Font,
                         brushForeground, cellBounds.X + 35, cellBounds.Y + 2);
             }
+            brushCell.Dispose();
+            brushForeground.Dispose();
         }
     }
 }

@@ -387,7 +387,9 @@ namespace ZalviRel
             }
 
             // Found by MAC, which is never written here, so column 0 and the copy table's key stay
-            // unchanged; the MAC must already exist in the clients table.
+            // unchanged; the MAC must already exist in the clients table. Both rows are written
+            // under the view lock, as Insert and Delete do.
+            Monitor.Enter(this.mDataViewLockObject);
             DataRow dataRow = SelectByMac(clientInfo.clientMac);
             dataRow[1] = clientInfo.clientName;
             dataRow[2] = clientInfo.clientIp;
@@ -414,6 +416,8 @@ namespace ZalviRel
             copyRow[8] = clientInfo.flashBurn;            
             copyRow[9] = clientInfo.isActive;            
             copyRow[10] = clientInfo.clientNewMac;
+
+            Monitor.Exit(this.mDataViewLockObject);
 
             try { 
                 this.Save();
@@ -590,12 +594,15 @@ namespace ZalviRel
                                 found = true;
 
                                 // get default gateway 
-                                if (IpInfo.GatewayAddresses.Count > 0)
+                                foreach (GatewayIPAddressInformation gateway in IpInfo.GatewayAddresses)
                                 {
-                                    // Takes the first gateway listed for the interface, whatever
-                                    // its address family; with none, the gateway string keeps the
-                                    // caller's value.
-                                    defaultGatway = IpInfo.GatewayAddresses[0].Address.ToString();
+                                    // Takes the first IPv4 gateway listed for the interface; with
+                                    // none, the gateway string keeps the caller's value.
+                                    if (gateway.Address.AddressFamily == AddressFamily.InterNetwork)
+                                    {
+                                        defaultGatway = gateway.Address.ToString();
+                                        break;
+                                    }
                                 }
                                 // Leaves the address loop after the first IPv4 address; found then
                                 // ends the interface loop.

@@ -72,7 +72,7 @@ namespace ZalviRel
             // Binding happens after InitializeDgv has defined the columns, so the sort below can
             // name the Date and Time columns.
             this.mBindingSource.DataSource = this.mDgvDataTable;
-            this.mBindingSource.Sort = "Date, Time DESC"; //The "DESC" sorts the Time column in descending order.
+            this.mBindingSource.Sort = "Date DESC, Time DESC"; //The "DESC" sorts the newest day and time first.
 
             // The grid shows the binding source rather than the table, so the Date/Time sort
             // applies to what the operator sees. It is bound once the binding source holds the
@@ -209,12 +209,16 @@ namespace ZalviRel
                                 LocalNetworkInterfaces.Add(ni.Name, test.Address);
                                 LocalNetworkInterfacesMask.Add(ni.Name, test.IPv4Mask);
 
-                                // The gateway is recorded only when the interface reports one, so
-                                // the gateway dictionary can have fewer keys than the address
-                                // dictionary.
-                                if (ip.GatewayAddresses.Count > 0)
+                                // The gateway, the first IPv4 one, is recorded only when the
+                                // interface reports one, so the gateway dictionary can have fewer
+                                // keys than the address dictionary.
+                                foreach (GatewayIPAddressInformation gateway in ip.GatewayAddresses)
                                 {
-                                    LocalNetworkInterfacesGateway.Add(ni.Name, ip.GatewayAddresses[0].Address);
+                                    if (gateway.Address.AddressFamily == AddressFamily.InterNetwork)
+                                    {
+                                        LocalNetworkInterfacesGateway.Add(ni.Name, gateway.Address);
+                                        break;
+                                    }
                                 }
                                 break;
                             }   
@@ -367,7 +371,7 @@ namespace ZalviRel
             // Columns must be added in DataTableColumnOrder order, because the AddMonitorRow
             // overloads and UpdateMonitorRow write to them by numeric index 1 to 7.
             this.mDgvDataTable.Columns.Add(DataTableColumnOrder.Client.ToString(), typeof(System.String));
-            this.mDgvDataTable.Columns.Add(DataTableColumnOrder.Date.ToString(), typeof(System.String));
+            this.mDgvDataTable.Columns.Add(DataTableColumnOrder.Date.ToString(), typeof(System.DateTime));
             this.mDgvDataTable.Columns.Add(DataTableColumnOrder.Time.ToString(), typeof(System.String));
             this.mDgvDataTable.Columns.Add(DataTableColumnOrder.Status.ToString(), typeof(System.String));
             this.mDgvDataTable.Columns.Add(DataTableColumnOrder.NewIpOrFile.ToString(), typeof(System.String));
@@ -390,6 +394,7 @@ namespace ZalviRel
             Date.DataPropertyName = DataTableColumnOrder.Date.ToString();
             Date.Name = "Date";
             Date.HeaderText = "Date";
+            Date.DefaultCellStyle.Format = "dd-MM-yyyy";
             Date.ReadOnly = true;
             Date.AutoSizeMode = DataGridViewAutoSizeColumnMode.AllCells;
             this.dgvMonitorForm.Columns.Add(Date);
@@ -505,7 +510,7 @@ namespace ZalviRel
             // For BootP rows, the Client column holds the MAC, which later lets the double-click
             // handler pass it as a MAC.
             row[1] = messageObj.clientMac;
-            row[2] = String.Format("{0:dd-MM-yyyy}", DateTime.Today);
+            row[2] = DateTime.Today;
             row[3] = String.Format("{0:HH:mm:ss.ff}", DateTime.Now);
             row[4] = messageObj.clientStatus;
             // The assigned client IP goes in the New IP / File column, which the Reset menu reads
@@ -540,7 +545,7 @@ namespace ZalviRel
             // TFTP rows put the client's IP, not its MAC, in the Client column. The Reset menu
             // reads this cell for TFTP statuses.
             row[1] = messageObj.clientIpEndPoint.Address.ToString();
-            row[2] = String.Format("{0:dd-MM-yyyy}", DateTime.Today);
+            row[2] = DateTime.Today;
             row[3] = String.Format("{0:HH:mm:ss.ff}", DateTime.Now);
             row[4] = messageObj.clientStatus;
             row[5] = messageObj.clientFileName;
@@ -631,9 +636,11 @@ namespace ZalviRel
         private void UpdateMonitorRow(TftpPrivateServerMonitorMessage messageObj, int progressPercentage)
         {
             // Finds the row by the primary key that was handed to this transfer's worker. The
-            // Clear button keeps Loading rows, so rows that are still being updated stay in the
-            // table.
+            // Clear button keeps only Loading rows, so a row cleared while Waiting, or before its
+            // last report, is gone and its reports are dropped.
             DataRow row = this.mDgvDataTable.Rows.Find(messageObj.clientId);
+            if (row == null)
+                return;
             // Writes the status name and percentage straight into the bound row, and the grid
             // refreshes from the binding.
             bool statusChanged = !row[4].Equals(messageObj.clientStatus.ToString());

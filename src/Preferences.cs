@@ -211,9 +211,15 @@ namespace ZalviRel
                                 // Initializing the Subnet Mask for this Network Interface
                                 mSubnetMaskPerInterface.Add(netInt.Name, item.IPv4Mask);
 
-                                // Initializing the Default GW for this Network Interface
-                                if (mIpProperties.GatewayAddresses.Count > 0)
-                                    mDefaultGwPerInterface.Add(netInt.Name, mIpProperties.GatewayAddresses[0].Address);
+                                // Initializing the Default GW (the first IPv4 one) for this Network Interface
+                                foreach (GatewayIPAddressInformation gateway in mIpProperties.GatewayAddresses)
+                                {
+                                    if (gateway.Address.AddressFamily == AddressFamily.InterNetwork)
+                                    {
+                                        mDefaultGwPerInterface.Add(netInt.Name, gateway.Address);
+                                        break;
+                                    }
+                                }
 
                                 // Stops at the first IPv4 address, so an adapter with two
                                 // addresses shows only the first one listed.
@@ -279,13 +285,13 @@ namespace ZalviRel
                 // Compared with the stored value in column 8 before saving; after a successful
                 // save the flag decides whether the restart notice is shown.
                 bool isServerIpChanged = false;
-                if (ipAddressControlTftpServerIp.ToString().Equals(mPreferencesRow[8].ToString()) == false)
+                if (ipAddressControlTftpServerIp.Text.Equals(mPreferencesRow[8].ToString()) == false)
                     isServerIpChanged = true;
 
                 // Updating the new preferences in the database
                 if (clientsDatabaseActions.UpdatePreferences(comboBoxDirectory.Text, txtBxBootpFileMask.Text, 
                     txtbxIniFileMask.Text, txtBxTimeout.Text, txtBxMaxRetransmissions.Text, cmbBxNetworkInterface.Text,
-                    ipAddressControlSubnetMask.ToString(), ipAddressControlDefaultGateway.ToString(), ipAddressControlTftpServerIp.ToString(),
+                    ipAddressControlSubnetMask.Text, ipAddressControlDefaultGateway.Text, ipAddressControlTftpServerIp.Text,
                     txtBxFromVersion.Text, txtbxToVersion.Text, comboBoxDirectory.Items[0].ToString(), comboBoxDirectory.Items[1].ToString(),
                     comboBoxDirectory.Items[2].ToString(), comboBoxDirectory.Items[3].ToString(), comboBoxDirectory.Items[4].ToString()) == false)
                     MessageBox.Show("Failed to save the new preferences to database.", "Database Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
@@ -326,7 +332,7 @@ namespace ZalviRel
         /// </summary>
         private void cmbBxNetworkInterface_DropDown(object sender, EventArgs e)
         {
-            string prevSelectedInterface = cmbBxNetworkInterface.SelectedText;
+            string prevSelectedInterface = cmbBxNetworkInterface.Text;
             GetNetworkInterfaces();
             cmbBxNetworkInterface.SelectedValue = prevSelectedInterface;
         }

@@ -194,11 +194,12 @@ namespace ZalviRel
                         //*** Use the defined time out from the database ***
                         // *** Set ReceiveTimeout and wait for incoming packets, that ReceiveTimeout specifies.
                         mPrivateServerUdpClient.Client.ReceiveTimeout = mTimeOut;
-                        byte[] data = mPrivateServerUdpClient.Receive(ref mClientIpEndPoint);
+                        IPEndPoint senderIpEndPoint = null;
+                        byte[] data = mPrivateServerUdpClient.Receive(ref senderIpEndPoint);
 
-                        // *** Get package OPCODE ***
+                        // *** Get package OPCODE; a packet from any other end point is ignored ***
                         TftpOpcodes packetOpcode = TftpOpcodes.TFTP_BAD_PACKET;
-                        if (data.Length >= 2)
+                        if (data.Length >= 2 && senderIpEndPoint.Equals(mClientIpEndPoint))
                         {
                             packetOpcode = (TftpOpcodes)(short)(data[0] * 256 + data[1]);
                         }

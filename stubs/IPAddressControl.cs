@@ -60,11 +60,6 @@ namespace IPAddressControlLib
             }
         }
 
-        public override string ToString()
-        {
-            return Text;
-        }
-
         protected override void OnLayout(LayoutEventArgs e)
         {
             base.OnLayout(e);

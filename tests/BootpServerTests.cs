@@ -1,5 +1,7 @@
 using System;
+using System.ComponentModel;
 using System.Data;
+using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
@@ -130,6 +132,34 @@ namespace ZalviRel.Tests
             byte[] reply = ExchangeThroughRelay(DefaultMac.ToUpper());
 
             Assert.Equal(new byte[] { 201, 3, 0xaa, 0xbb, 0xcc, 43 }, reply.Skip(252).Take(6).ToArray());
+        }
+
+        [Fact]
+        public void ClientStoredWithoutGatewayGetsAZeroGateway()
+        {
+            program.Ui(() => program.Database.InsertNewClientsInformation(new ClientInformation("00-90-8f-10-00-05", "no gateway",
+                "10.1.2.26", "255.255.255.0", "", "10.1.2.3", "fw.cmp", "", false, true, "")));
+            byte[] reply = ExchangeThroughRelay("00-90-8f-10-00-05");
+
+            Assert.NotNull(reply);
+            Assert.Equal(new byte[] { 3, 4, 0, 0, 0, 0 }, reply.Skip(246).Take(6).ToArray());
+        }
+
+        [Fact]
+        public void StoppedServerClosesItsSocket()
+        {
+            Func<int> socketsOnPort67 = () => File.ReadAllLines("/proc/net/udp")
+                .Count(line => line.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries)[1].EndsWith(":0043"));
+            int before = socketsOnPort67();
+            BootpServer server = new BootpServer(program.Database);
+            BackgroundWorker worker = new BackgroundWorker { WorkerReportsProgress = true };
+            Thread thread = new Thread(() => server.Start(worker, null));
+            thread.Start();
+            program.WaitFor(() => socketsOnPort67() > before);
+
+            server.runBootpServer = false;
+            Assert.True(thread.Join(5000));
+            Assert.Equal(before, socketsOnPort67());
         }
 
         [Fact]

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.ComponentModel;
 using System.Data;
 using System.IO;
 using System.Linq;
@@ -205,7 +206,8 @@ namespace ZalviRel.Tests
 
             string[] before = program.Ui(() => directory.Items.Cast<object>().Select(item => item.ToString()).ToArray());
             program.Ui(() => directory.Text = "/srv/tftp-new");
-            program.Ui(() => TestSupport.Get<Button>(pane, "btnApply").PerformClick());
+            // The server IP is unchanged, so no restart is asked for.
+            Assert.Empty(program.Ui(() => TestSupport.Get<Button>(pane, "btnApply").PerformClick()));
 
             DatabaseActions reread = new DatabaseActions();
             DataRow preferences = reread.mPrefDataView.Table.Rows[0];
@@ -260,10 +262,14 @@ namespace ZalviRel.Tests
             AddRow("10.1.8.1", "Loading");
             AddRow("10.1.8.2", "Finished");
             AddRow("00-90-8F-25-00-01", "ClientFound");
+            int waiting = AddRow("10.1.8.3", "Waiting");
 
             program.Ui(() => TestSupport.Get<ToolStripButton>(program.Monitor, "toolStripClearButton").PerformClick());
 
             Assert.Equal(new[] { "Loading" }, program.Ui(() => program.Monitor.mDgvDataTable.Rows.Cast<DataRow>().Select(row => (string)row[4]).Distinct().ToArray()));
+            // The transfer of a row cleared while Waiting goes on reporting; its reports are dropped.
+            program.Ui(() => TestSupport.Call(program.Monitor, "privateTftpServerBgw_ProgressChanged", null,
+                new ProgressChangedEventArgs(10, new TftpPrivateServerMonitorMessage(TftpClientStatus.Loading, waiting))));
         }
 
         [Fact]

@@ -136,6 +136,24 @@ namespace ZalviRel.Tests
         }
 
         [Fact]
+        public void DatagramFromAnotherEndPointDoesNotTakeTheTransferOver()
+        {
+            Task serverTask = Start("fw.cmp", new byte[700]);
+            ReceiveBlock();
+            using (UdpClient other = new UdpClient(new IPEndPoint(IPAddress.Loopback, 0)))
+            {
+                other.Send(new byte[] { 0, 4, 0, 1 }, 4, server);
+                IPEndPoint from = null;
+                Assert.Null(TestSupport.Receive(other, ref from, 500));
+            }
+
+            Ack(1);
+            Assert.Equal(new byte[] { 0, 3, 0, 2 }, ReceiveBlock().Take(4).ToArray());
+            Ack(2);
+            Assert.Equal(TftpClientStatus.Finished, LastStatus(serverTask));
+        }
+
+        [Fact]
         public void UnansweredBlockIsRetransmittedUntilTheLimit()
         {
             Task serverTask = Start("fw.cmp", new byte[700], timeout: "200", maxRetransmissions: "3");
