@@ -164,19 +164,18 @@ namespace ZalviRel
         {
             if (mRunBootpServer)
             {
-                UdpClient u = ((UdpState)(ar.AsyncState)).mUdpClient;
-                IPEndPoint e = ((UdpState)(ar.AsyncState)).mIpEndPoint;
-                BackgroundWorker w = ((UdpState)(ar.AsyncState)).mBackgroundWorker;
-                DoWorkEventArgs v = ((UdpState)(ar.AsyncState)).mDoWorkEventArgs;
+                UdpClient udpClient = ((UdpState)(ar.AsyncState)).mUdpClient;
+                IPEndPoint ipEndPoint = ((UdpState)(ar.AsyncState)).mIpEndPoint;
+                BackgroundWorker worker = ((UdpState)(ar.AsyncState)).mBackgroundWorker;
 
-                byte[] receiveBytes = u.EndReceive(ar, ref e);
+                byte[] receiveBytes = udpClient.EndReceive(ar, ref ipEndPoint);
 
                 // check that the packet is a valid Bootp packet:
                 if (receiveBytes.Length >= MIN_PACKET_LENGTH)
                 {
                     RawBootpPacket bootpPacket = DeserializeMsg<RawBootpPacket>(receiveBytes);
 
-                    BootpAlgorithm(bootpPacket, u, w);
+                    BootpAlgorithm(bootpPacket, udpClient, worker);
                 }
 
                 mRequestReceived = true;

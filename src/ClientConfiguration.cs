@@ -1190,11 +1190,11 @@ namespace ZalviRel
             {
                 // The client and server addresses come from the IP boxes as they stand after
                 // saving. Preference columns 9 and 10 are passed through without being read here.
-                TpncpResetInfo displayPlayer = new TpncpResetInfo(ipAddressControlTftpServer.Text, ipAddressControlClientIp.Text, mPreferencesRow[9].ToString(), mPreferencesRow[10].ToString());
+                TpncpResetInfo tpncpResetInfo = new TpncpResetInfo(ipAddressControlTftpServer.Text, ipAddressControlClientIp.Text, mPreferencesRow[9].ToString(), mPreferencesRow[10].ToString());
                 // A worker thread keeps the form responsive while ResetBoard runs. It is a
                 // foreground thread by default, so the process does not end before it finishes.
-                Thread run = new Thread(new ParameterizedThreadStart((TpncpResetBoard)));
-                run.Start(displayPlayer);
+                Thread tpncpResetThread = new Thread(new ParameterizedThreadStart(TpncpResetBoard));
+                tpncpResetThread.Start(tpncpResetInfo);
             }
         }
 
@@ -1296,16 +1296,16 @@ namespace ZalviRel
                             }
                             version += tageLine.Substring(17, 1) + '.' + tageLine.Substring(18, 2);
                             // Set file version
-                            char tmp1 = Convert.ToChar(int.Parse(tageLine.Substring(32, 2), System.Globalization.NumberStyles.HexNumber));
-                            string tmp2 = tmp1.ToString();
+                            char firstLetter = Convert.ToChar(int.Parse(tageLine.Substring(32, 2), System.Globalization.NumberStyles.HexNumber));
+                            string versionLetters = firstLetter.ToString();
                             if (!tageLine.Substring(34, 2).Equals("00"))
                             {
-                                char tmp3 = Convert.ToChar(int.Parse(tageLine.Substring(34, 2), System.Globalization.NumberStyles.HexNumber));
-                                tmp2 += tmp3;
+                                char secondLetter = Convert.ToChar(int.Parse(tageLine.Substring(34, 2), System.Globalization.NumberStyles.HexNumber));
+                                versionLetters += secondLetter;
                             }
                             // With the examples above and characters 21 to 23 as 100 and 25 to 27
                             // as 015, the label reads 5.12A.100.015 (Psos).
-                            lblCmpVersion.Text = version + tmp2 + '.' + tageLine.Substring(21, 3) + '.' + tageLine.Substring(25, 3) + " (Psos)";
+                            lblCmpVersion.Text = version + versionLetters + '.' + tageLine.Substring(21, 3) + '.' + tageLine.Substring(25, 3) + " (Psos)";
                         }
                         else
                         {

@@ -199,20 +199,20 @@ namespace ZalviRel
                     {
                         // Only IPv4 addresses are kept. An up, non-loopback interface that has
                         // none is left out of all three dictionaries.
-                        IPInterfaceProperties ip = ni.GetIPProperties();
-                        foreach (UnicastIPAddressInformation test in ip.UnicastAddresses)     
+                        IPInterfaceProperties ipProperties = ni.GetIPProperties();
+                        foreach (UnicastIPAddressInformation unicastAddress in ipProperties.UnicastAddresses)     
                         {
-                            if (test.Address.AddressFamily == AddressFamily.InterNetwork)   
+                            if (unicastAddress.Address.AddressFamily == AddressFamily.InterNetwork)   
                             {
 
                                 //first, insert this adapter to the localNetworkInterfaces dictionary    
-                                LocalNetworkInterfaces.Add(ni.Name, test.Address);
-                                LocalNetworkInterfacesMask.Add(ni.Name, test.IPv4Mask);
+                                LocalNetworkInterfaces.Add(ni.Name, unicastAddress.Address);
+                                LocalNetworkInterfacesMask.Add(ni.Name, unicastAddress.IPv4Mask);
 
                                 // The gateway, the first IPv4 one, is recorded only when the
                                 // interface reports one, so the gateway dictionary can have fewer
                                 // keys than the address dictionary.
-                                foreach (GatewayIPAddressInformation gateway in ip.GatewayAddresses)
+                                foreach (GatewayIPAddressInformation gateway in ipProperties.GatewayAddresses)
                                 {
                                     if (gateway.Address.AddressFamily == AddressFamily.InterNetwork)
                                     {
@@ -356,14 +356,14 @@ namespace ZalviRel
             // A hidden key column. With seed 0 and step 1, rows get ids 0, 1, 2 and so on in
             // creation order, and removed ids are not handed out again. The ids are non-negative,
             // which lets -1 serve as "not found" in privateTftpServerBgw_RunWorkerCompleted.
-            DataColumn mIndexCol = new DataColumn();
-            mIndexCol.DataType = System.Type.GetType("System.Int32");
-            mIndexCol.AutoIncrement = true;
-            mIndexCol.AutoIncrementSeed = 0;
-            mIndexCol.AutoIncrementStep = 1;
-            mDgvDataTable.Columns.Add(mIndexCol);
+            DataColumn indexColumn = new DataColumn();
+            indexColumn.DataType = System.Type.GetType("System.Int32");
+            indexColumn.AutoIncrement = true;
+            indexColumn.AutoIncrementSeed = 0;
+            indexColumn.AutoIncrementStep = 1;
+            mDgvDataTable.Columns.Add(indexColumn);
             DataColumn[] PrimaryKeyColumns = new DataColumn[1];
-            PrimaryKeyColumns[0] = mIndexCol;
+            PrimaryKeyColumns[0] = indexColumn;
             // Making it the primary key lets UpdateMonitorRow locate a transfer's row with
             // Rows.Find by id.
             this.mDgvDataTable.PrimaryKey = PrimaryKeyColumns;

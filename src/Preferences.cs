@@ -186,21 +186,21 @@ namespace ZalviRel
             mDefaultGwPerInterface.Clear();
             mSubnetMaskPerInterface.Clear();
 
-            NetworkInterface[] mNetworkInterfaces = NetworkInterface.GetAllNetworkInterfaces();
+            NetworkInterface[] networkInterfaces = NetworkInterface.GetAllNetworkInterfaces();
 
-            if ((mNetworkInterfaces != null) && (mNetworkInterfaces.Length > 0))
+            if ((networkInterfaces != null) && (networkInterfaces.Length > 0))
             {
-                IPInterfaceProperties mIpProperties;
-                foreach (NetworkInterface netInt in mNetworkInterfaces)
+                IPInterfaceProperties ipProperties;
+                foreach (NetworkInterface netInt in networkInterfaces)
                 {
                     // Adapters that are down and loopback adapters are left out, so they never
                     // appear in the list.
                     if ((netInt.OperationalStatus == OperationalStatus.Up) && (netInt.NetworkInterfaceType != NetworkInterfaceType.Loopback))
                     {
-                        mIpProperties = netInt.GetIPProperties();
+                        ipProperties = netInt.GetIPProperties();
 
                         // Finds an IPv4 address from this network interface
-                        foreach (UnicastIPAddressInformation item in mIpProperties.UnicastAddresses)
+                        foreach (UnicastIPAddressInformation item in ipProperties.UnicastAddresses)
                         {
                             if (item.Address.AddressFamily == AddressFamily.InterNetwork)
                             {
@@ -212,7 +212,7 @@ namespace ZalviRel
                                 mSubnetMaskPerInterface.Add(netInt.Name, item.IPv4Mask);
 
                                 // Initializing the Default GW (the first IPv4 one) for this Network Interface
-                                foreach (GatewayIPAddressInformation gateway in mIpProperties.GatewayAddresses)
+                                foreach (GatewayIPAddressInformation gateway in ipProperties.GatewayAddresses)
                                 {
                                     if (gateway.Address.AddressFamily == AddressFamily.InterNetwork)
                                     {

@@ -80,13 +80,13 @@ namespace ZalviRel
             mProgressPercentage = -1;
             mSendFlag = true;
 
-            string evenLogMessage = "Application";
+            string eventLogName = "Application";
             string eventLogSourceName = "ZalviRel";
 
             if (!EventLog.SourceExists(eventLogSourceName))
             {
                 // Create the source, if it does not already exist.
-                EventLog.CreateEventSource(eventLogSourceName, evenLogMessage);
+                EventLog.CreateEventSource(eventLogSourceName, eventLogName);
             }
         }
 
