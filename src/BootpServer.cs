@@ -516,12 +516,7 @@ namespace ZalviRel
 
         private DataRow LookUpClient(string chaddr)
         {
-            DataRow row = mDatabaseActions.SelectByMac(chaddr);
-
-            if (row != null)
-                return row;
-
-            return null;
+            return mDatabaseActions.SelectByMac(chaddr);
         }
 
         // Deserialize/////////////////////////////////////////////

@@ -67,8 +67,7 @@ namespace ZalviRel
             // Convert.ToInt16(null) returns 0, so a null value also becomes a boxed int 0 here.
             if (Convert.ToInt16(value) == 0 || value == null)
                 value = 0;
-            // creates some brushes
-            Brush brushCell = new SolidBrush(cellStyle.BackColor);
+            // creates the text brush
             Brush brushForeground = new SolidBrush(cellStyle.ForeColor);
 
             // Any value except -1 shows a percentage; -1 leaves the cell with background only.
@@ -122,7 +121,6 @@ namespace ZalviRel
                     g.DrawString(String.Empty, cellStyle.Font,
                         brushForeground, cellBounds.X + 35, cellBounds.Y + 2);
             }
-            brushCell.Dispose();
             brushForeground.Dispose();
         }
     }

@@ -403,7 +403,7 @@ namespace ZalviRel
             dataRow[10] = clientInfo.clientNewMac;
 
             // update the copy table - search by mac
-            DataRow copyRow = (DataRow)this.mAllClientsDataTable.Rows.Find(clientInfo.clientMac);           
+            DataRow copyRow = this.mAllClientsDataTable.Rows.Find(clientInfo.clientMac);           
             // The copy row, found by its primary key, receives the same values so both tables keep
             // matching.
             copyRow[1] = clientInfo.clientName;
@@ -449,7 +449,7 @@ namespace ZalviRel
                 this.mDataView.Delete(0);
 
                 // delete also from copy table
-                DataRow copyRow = (DataRow)this.mAllClientsDataTable.Rows.Find(mac);
+                DataRow copyRow = this.mAllClientsDataTable.Rows.Find(mac);
                 if (copyRow != null)
                     this.mAllClientsDataTable.Rows.Remove(copyRow);
             }

@@ -305,11 +305,9 @@ namespace ZalviRel
         //ProgressChanged Event
         private void mTftpGeneralServerBackgroundWorker_ProgressChanged(object sender, ProgressChangedEventArgs e)
         {
-            Type tempType;
-            tempType = e.UserState.GetType();
             // Dispatch is by the simple type name of the reported object. Any other type is
             // silently ignored.
-            switch (tempType.Name)
+            switch (e.UserState.GetType().Name)
             {
                 case "TftpGeneralServerMonitorMessage":
                     TftpGeneralServerMonitorMessage molMsgObj = (TftpGeneralServerMonitorMessage)e.UserState;
@@ -461,11 +459,9 @@ namespace ZalviRel
          */
         private void bootpServerBackgroundWorker_ProgressChanged(object sender, ProgressChangedEventArgs e)
         {
-            Type tempType;
-            tempType = e.UserState.GetType();
             // Runs on the UI thread, so it can add rows to the bound table and start other workers
             // directly.
-            switch (tempType.Name)
+            switch (e.UserState.GetType().Name)
             {
                 case "BootpServerMonitorMessage": 
                     BootpServerMonitorMessage molMsgObj = (BootpServerMonitorMessage)e.UserState;
@@ -621,10 +617,8 @@ namespace ZalviRel
         //ProgressChanged
         private void privateTftpServerBgw_ProgressChanged(object sender, ProgressChangedEventArgs e)
         {
-            Type tempType;
-            tempType = e.UserState.GetType();
             // Only private-server monitor messages are handled. Other report types are ignored.
-            switch (tempType.Name)
+            switch (e.UserState.GetType().Name)
             {
                 case "TftpPrivateServerMonitorMessage":
                     TftpPrivateServerMonitorMessage tftpPrivateServerMonitorMessage = (TftpPrivateServerMonitorMessage)e.UserState;

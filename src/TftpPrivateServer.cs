@@ -201,7 +201,7 @@ namespace ZalviRel
                         TftpOpcodes packetOpcode = TftpOpcodes.TFTP_BAD_PACKET;
                         if (data.Length >= 2 && senderIpEndPoint.Equals(mClientIpEndPoint))
                         {
-                            packetOpcode = (TftpOpcodes)(short)(data[0] * 256 + data[1]);
+                            packetOpcode = (TftpOpcodes)(data[0] * 256 + data[1]);
                         }
 
                         // *** Handle packet accordin to OPCODE ***
@@ -310,8 +310,7 @@ namespace ZalviRel
         /// <returns></returns>
         private int GetProgressPercentage()
         {
-            int percentage = (int)(mCurrentBlock * 512 * 100 / mCurrentReadStream.Length);
-            return percentage;
+            return (int)(mCurrentBlock * 512 * 100 / mCurrentReadStream.Length);
         }
 
         /// <summary>
@@ -347,7 +346,7 @@ namespace ZalviRel
             mLastBlockLength += 4;
 
             // Send might return zero if socket is in non-blocking mode and the send buffer is full.
-            int sentBytes = mPrivateServerUdpClient.Send(data, mLastBlockLength, mClientIpEndPoint);
+            mPrivateServerUdpClient.Send(data, mLastBlockLength, mClientIpEndPoint);
         }
     }
 }
