@@ -609,9 +609,9 @@ namespace ZalviRel
                 maskedTxtBxClientMac.ReadOnly = false;
                 txtBoxClientName.Text = string.Empty;
                 ipAddressControlClientIp.Text = string.Empty;
-                ipAddressControlSubnet.Text = mPreferencesRow[6].ToString();
-                ipAddressControlGateway.Text = mPreferencesRow[7].ToString();
-                ipAddressControlTftpServer.Text = mPreferencesRow[8].ToString();
+                ipAddressControlSubnet.Text = mPreferencesRow[(int)PreferenceColumnOrder.DefaultSubnetMask].ToString();
+                ipAddressControlGateway.Text = mPreferencesRow[(int)PreferenceColumnOrder.DefaultGateway].ToString();
+                ipAddressControlTftpServer.Text = mPreferencesRow[(int)PreferenceColumnOrder.DefaultTftpServerIp].ToString();
                 comboBoxBootpFile.Text = string.Empty;
                 comboBoxIniFile.Text = string.Empty;
                 checkBoxFlashBurn.Checked = false;
@@ -625,7 +625,7 @@ namespace ZalviRel
                 // The monitor's MAC is lowered before comparing, so it matches rows typed through
                 // the lowercasing mask; for example 00-90-8F-0A-0B-0C matches a row holding
                 // 00-90-8f-0a-0b-0c.
-                if (dgvRow.Cells[0].Value.ToString().Equals(clientMacAddress.ToLower()))
+                if (dgvRow.Cells[(int)ClientColumnOrder.ClientMac].Value.ToString().Equals(clientMacAddress.ToLower()))
                 {
                     GetClientInfo(dgvRow);
                     // Selecting the row raises SelectionChanged, which loads the same row again
@@ -681,14 +681,14 @@ namespace ZalviRel
             // Cells are read by position in the order InitializeDgv added the columns: 0 MAC, 1
             // name, 2 IP, 3 subnet, 4 gateway, 5 TFTP server, 6 CMP file, 7 INI file, 8 flash
             // burn, 9 active.
-            maskedTxtBxClientMac.Text = dataGridViewRow.Cells[0].Value.ToString();
-            txtBoxClientName.Text = dataGridViewRow.Cells[1].Value.ToString();
-            ipAddressControlClientIp.Text = dataGridViewRow.Cells[2].Value.ToString();
-            ipAddressControlSubnet.Text = dataGridViewRow.Cells[3].Value.ToString();
-            ipAddressControlGateway.Text = dataGridViewRow.Cells[4].Value.ToString();
-            ipAddressControlTftpServer.Text = dataGridViewRow.Cells[5].Value.ToString();
+            maskedTxtBxClientMac.Text = dataGridViewRow.Cells[(int)ClientColumnOrder.ClientMac].Value.ToString();
+            txtBoxClientName.Text = dataGridViewRow.Cells[(int)ClientColumnOrder.ClientName].Value.ToString();
+            ipAddressControlClientIp.Text = dataGridViewRow.Cells[(int)ClientColumnOrder.ClientIp].Value.ToString();
+            ipAddressControlSubnet.Text = dataGridViewRow.Cells[(int)ClientColumnOrder.Subnet].Value.ToString();
+            ipAddressControlGateway.Text = dataGridViewRow.Cells[(int)ClientColumnOrder.Gateway].Value.ToString();
+            ipAddressControlTftpServer.Text = dataGridViewRow.Cells[(int)ClientColumnOrder.TftpServerIp].Value.ToString();
             // Check if path exist
-            DirectoryInfo preferencesDirtctory = new DirectoryInfo(mPreferencesRow[0].ToString());
+            DirectoryInfo preferencesDirtctory = new DirectoryInfo(mPreferencesRow[(int)PreferenceColumnOrder.DirectoryPath].ToString());
             // Preference column 0 is the file directory, column 1 the CMP file pattern and column
             // 2 the INI pattern. A missing directory empties both lists and leaves the two file
             // boxes showing their previous text.
@@ -696,14 +696,14 @@ namespace ZalviRel
             {
                 // The CMP version tag of the named file is read into the label here, since Mono
                 // raises no TextChanged when the text names the item last chosen in the drop-down.
-                comboBoxBootpFile.Text = dataGridViewRow.Cells[6].Value.ToString();
+                comboBoxBootpFile.Text = dataGridViewRow.Cells[(int)ClientColumnOrder.BootFile].Value.ToString();
                 GetCmpVersionFromFile();
-                FileInfo[] cmpFiles = preferencesDirtctory.GetFiles(mPreferencesRow[1].ToString());
+                FileInfo[] cmpFiles = preferencesDirtctory.GetFiles(mPreferencesRow[(int)PreferenceColumnOrder.BootpFileMask].ToString());
                 comboBoxBootpFile.Items.Clear();
                 comboBoxBootpFile.Items.AddRange(cmpFiles);
 
-                comboBoxIniFile.Text = dataGridViewRow.Cells[7].Value.ToString();
-                FileInfo[] iniFiles = preferencesDirtctory.GetFiles(mPreferencesRow[2].ToString());
+                comboBoxIniFile.Text = dataGridViewRow.Cells[(int)ClientColumnOrder.IniFile].Value.ToString();
+                FileInfo[] iniFiles = preferencesDirtctory.GetFiles(mPreferencesRow[(int)PreferenceColumnOrder.IniFileMask].ToString());
                 comboBoxIniFile.Items.Clear();
                 comboBoxIniFile.Items.AddRange(iniFiles);
             }
@@ -714,8 +714,8 @@ namespace ZalviRel
             }
 
             // Cells 8 and 9 belong to the check box columns and are unboxed as bool.
-            checkBoxFlashBurn.Checked = (bool)dataGridViewRow.Cells[8].Value;
-            checkBoxIsActive.Checked = (bool)dataGridViewRow.Cells[9].Value;
+            checkBoxFlashBurn.Checked = (bool)dataGridViewRow.Cells[(int)ClientColumnOrder.FlashBurn].Value;
+            checkBoxIsActive.Checked = (bool)dataGridViewRow.Cells[(int)ClientColumnOrder.IsActive].Value;
         }
 
         #endregion
@@ -834,7 +834,7 @@ namespace ZalviRel
             // flag, and inactive clients are drawn in light gray.
             foreach (DataGridViewRow dgvclient in dgvClients.Rows)
             {
-                if ((bool)dgvclient.Cells[9].Value == false)
+                if ((bool)dgvclient.Cells[(int)ClientColumnOrder.IsActive].Value == false)
                 {
                     dgvclient.DefaultCellStyle.ForeColor = Color.LightGray;
                 }
@@ -995,7 +995,7 @@ namespace ZalviRel
                                 // Find the new row and select it
                                 foreach (DataGridViewRow dgvRow in dgvClients.Rows)
                                 {
-                                    if (dgvRow.Cells[0].Value.ToString().Equals(newClientInformation.clientMac))
+                                    if (dgvRow.Cells[(int)ClientColumnOrder.ClientMac].Value.ToString().Equals(newClientInformation.clientMac))
                                     {
                                         dgvRow.Selected = true;
                                         break;
@@ -1010,10 +1010,10 @@ namespace ZalviRel
                 DataGridViewRow dgvr = dgvClients.SelectedRows[0];   // Only a single row selected
                 // Updates only while the MAC box still holds the selected row's MAC, and the MAC
                 // written is taken from the grid cell, not from the box.
-                if (dgvr.Cells[0].Value.ToString().Equals(maskedTxtBxClientMac.Text))
+                if (dgvr.Cells[(int)ClientColumnOrder.ClientMac].Value.ToString().Equals(maskedTxtBxClientMac.Text))
                 {
                     ClientInformation updatedClientInformation = new ClientInformation(
-                            dgvr.Cells[0].Value.ToString(),
+                            dgvr.Cells[(int)ClientColumnOrder.ClientMac].Value.ToString(),
                             txtBoxClientName.Text,
                             ipAddressControlClientIp.Text,
                             ipAddressControlSubnet.Text,
@@ -1073,7 +1073,7 @@ namespace ZalviRel
 
                 if (userAnswer == DialogResult.Yes)
                 {
-                    mClientsDatabaseActions.Delete(dgvClients.SelectedRows[0].Cells[0].Value.ToString());
+                    mClientsDatabaseActions.Delete(dgvClients.SelectedRows[0].Cells[(int)ClientColumnOrder.ClientMac].Value.ToString());
                     // Set new selected value only if one exist
                     if (dgvClients.Rows.Count > 0)
                     {
@@ -1088,9 +1088,9 @@ namespace ZalviRel
                         maskedTxtBxClientMac.Text = string.Empty;
                         txtBoxClientName.Text = string.Empty;
                         ipAddressControlClientIp.Text = string.Empty;
-                        ipAddressControlSubnet.Text = mPreferencesRow[6].ToString();
-                        ipAddressControlGateway.Text = mPreferencesRow[7].ToString();
-                        ipAddressControlTftpServer.Text = mPreferencesRow[8].ToString();
+                        ipAddressControlSubnet.Text = mPreferencesRow[(int)PreferenceColumnOrder.DefaultSubnetMask].ToString();
+                        ipAddressControlGateway.Text = mPreferencesRow[(int)PreferenceColumnOrder.DefaultGateway].ToString();
+                        ipAddressControlTftpServer.Text = mPreferencesRow[(int)PreferenceColumnOrder.DefaultTftpServerIp].ToString();
                         comboBoxBootpFile.Text = string.Empty;
                         comboBoxIniFile.Text = string.Empty;
                         checkBoxFlashBurn.Checked = false;
@@ -1120,9 +1120,9 @@ namespace ZalviRel
             ipAddressControlClientIp.Text = string.Empty;
             // Preference columns 6, 7 and 8 hold the default subnet, gateway and TFTP server
             // addresses.
-            ipAddressControlSubnet.Text = mPreferencesRow[6].ToString();
-            ipAddressControlGateway.Text = mPreferencesRow[7].ToString();
-            ipAddressControlTftpServer.Text = mPreferencesRow[8].ToString();
+            ipAddressControlSubnet.Text = mPreferencesRow[(int)PreferenceColumnOrder.DefaultSubnetMask].ToString();
+            ipAddressControlGateway.Text = mPreferencesRow[(int)PreferenceColumnOrder.DefaultGateway].ToString();
+            ipAddressControlTftpServer.Text = mPreferencesRow[(int)PreferenceColumnOrder.DefaultTftpServerIp].ToString();
             comboBoxBootpFile.Text = string.Empty;
             comboBoxIniFile.Text = string.Empty;
             checkBoxFlashBurn.Checked = false;
@@ -1139,12 +1139,12 @@ namespace ZalviRel
         private void comboBoxBootpFile_DropDown(object sender, EventArgs e)
         {
             // check if path exist
-            DirectoryInfo preferencesDirtctory = new DirectoryInfo(mPreferencesRow[0].ToString());
+            DirectoryInfo preferencesDirtctory = new DirectoryInfo(mPreferencesRow[(int)PreferenceColumnOrder.DirectoryPath].ToString());
             // The list is rebuilt from the directory on every drop-down, so files added since the
             // last look appear.
             if (preferencesDirtctory.Exists)
             {
-                FileInfo[] cmpFiles = preferencesDirtctory.GetFiles(mPreferencesRow[1].ToString());
+                FileInfo[] cmpFiles = preferencesDirtctory.GetFiles(mPreferencesRow[(int)PreferenceColumnOrder.BootpFileMask].ToString());
                 comboBoxBootpFile.Items.Clear();
                 comboBoxBootpFile.Items.AddRange(cmpFiles);
             }
@@ -1162,11 +1162,11 @@ namespace ZalviRel
         private void comboBoxIniFile_DropDown(object sender, EventArgs e)
         {
             // Check if path exist
-            DirectoryInfo preferencesDirtctory = new DirectoryInfo(mPreferencesRow[0].ToString());
+            DirectoryInfo preferencesDirtctory = new DirectoryInfo(mPreferencesRow[(int)PreferenceColumnOrder.DirectoryPath].ToString());
             // Same refresh as the CMP list, but using the INI pattern in preference column 2.
             if (preferencesDirtctory.Exists)
             {
-                FileInfo[] iniFiles = preferencesDirtctory.GetFiles(mPreferencesRow[2].ToString());
+                FileInfo[] iniFiles = preferencesDirtctory.GetFiles(mPreferencesRow[(int)PreferenceColumnOrder.IniFileMask].ToString());
                 comboBoxIniFile.Items.Clear();
                 comboBoxIniFile.Items.AddRange(iniFiles); 
             }
@@ -1190,7 +1190,7 @@ namespace ZalviRel
             {
                 // The client and server addresses come from the IP boxes as they stand after
                 // saving. Preference columns 9 and 10 are passed through without being read here.
-                TpncpResetInfo tpncpResetInfo = new TpncpResetInfo(ipAddressControlTftpServer.Text, ipAddressControlClientIp.Text, mPreferencesRow[9].ToString(), mPreferencesRow[10].ToString());
+                TpncpResetInfo tpncpResetInfo = new TpncpResetInfo(ipAddressControlTftpServer.Text, ipAddressControlClientIp.Text, mPreferencesRow[(int)PreferenceColumnOrder.FromResetVersion].ToString(), mPreferencesRow[(int)PreferenceColumnOrder.ToResetVersion].ToString());
                 // A worker thread keeps the form responsive while ResetBoard runs. It is a
                 // foreground thread by default, so the process does not end before it finishes.
                 Thread tpncpResetThread = new Thread(new ParameterizedThreadStart(TpncpResetBoard));
@@ -1234,14 +1234,14 @@ namespace ZalviRel
             else
             {
                 // Check if file exists
-                if (File.Exists(mPreferencesRow[0].ToString() + '\\' + comboBoxIniFile.Text))
+                if (File.Exists(mPreferencesRow[(int)PreferenceColumnOrder.DirectoryPath].ToString() + '\\' + comboBoxIniFile.Text))
                 {
                     // Edit the INI files.
-                    Process.Start(mPreferencesRow[0].ToString() + '\\' + comboBoxIniFile.Text);
+                    Process.Start(mPreferencesRow[(int)PreferenceColumnOrder.DirectoryPath].ToString() + '\\' + comboBoxIniFile.Text);
                 }
                 else
                 {
-                    MessageBox.Show("The file " + mPreferencesRow[0].ToString() + '\\' + comboBoxIniFile.Text + " does not exist.", "Edit Ini", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                    MessageBox.Show("The file " + mPreferencesRow[(int)PreferenceColumnOrder.DirectoryPath].ToString() + '\\' + comboBoxIniFile.Text + " does not exist.", "Edit Ini", MessageBoxButtons.OK, MessageBoxIcon.Error);
                 }
             }
         }
@@ -1271,11 +1271,11 @@ namespace ZalviRel
         private void GetCmpVersionFromFile()
         {
             // Check if file exists 
-            if (File.Exists(mPreferencesRow[0].ToString() + "\\" + comboBoxBootpFile.Text))
+            if (File.Exists(mPreferencesRow[(int)PreferenceColumnOrder.DirectoryPath].ToString() + "\\" + comboBoxBootpFile.Text))
             {
                 // Both tag reads below seek the underlying stream before any read through the
                 // reader.
-                using (StreamReader sr = File.OpenText(mPreferencesRow[0].ToString() + "\\" + comboBoxBootpFile.Text))
+                using (StreamReader sr = File.OpenText(mPreferencesRow[(int)PreferenceColumnOrder.DirectoryPath].ToString() + "\\" + comboBoxBootpFile.Text))
                 {
                     //Read the end os the file to see if CAD exist
                     if (sr.BaseStream.Length > LINUX_VERSION_TAG_LENGTH)
@@ -1311,7 +1311,7 @@ namespace ZalviRel
                         {
                             // No short tag was found, so the last 200 characters are searched for
                             // a Linux tag instead.
-                            sr.BaseStream.Seek(-200, SeekOrigin.End);
+                            sr.BaseStream.Seek(-LINUX_VERSION_TAG_LENGTH, SeekOrigin.End);
                             string linuxTag = sr.ReadToEnd();
                             // Linux only show CMP version, not firware version.
                             if (linuxTag.Contains("Version:"))
@@ -1377,9 +1377,9 @@ namespace ZalviRel
             }
             else
             {
-                ipAddressControlSubnet.Text = mPreferencesRow[6].ToString();
-                ipAddressControlGateway.Text = mPreferencesRow[7].ToString();
-                ipAddressControlTftpServer.Text = mPreferencesRow[8].ToString();
+                ipAddressControlSubnet.Text = mPreferencesRow[(int)PreferenceColumnOrder.DefaultSubnetMask].ToString();
+                ipAddressControlGateway.Text = mPreferencesRow[(int)PreferenceColumnOrder.DefaultGateway].ToString();
+                ipAddressControlTftpServer.Text = mPreferencesRow[(int)PreferenceColumnOrder.DefaultTftpServerIp].ToString();
             }
         }
     }

@@ -97,7 +97,7 @@ namespace ZalviRel
             // stored client; the primary key on the MAC lets Update and Delete find a client's
             // copy row directly.
             DataColumn[] pkColumns = new DataColumn[1];
-            pkColumns[0] = this.mAllClientsDataTable.Columns[0];// use the client mac as the index
+            pkColumns[0] = this.mAllClientsDataTable.Columns[(int)ClientColumnOrder.ClientMac];// use the client mac as the index
             mAllClientsDataTable.PrimaryKey = pkColumns;
         }
 
@@ -234,32 +234,32 @@ namespace ZalviRel
             // the view lock, and the column order 0 to 10 is MAC, name, IP, subnet, gateway, TFTP
             // server IP, boot file, ini file, flash burn, active flag and new MAC.
             DataRow newRow = this.mDataView.Table.NewRow();
-            newRow[0] = clientInfo.clientMac;
-            newRow[1] = clientInfo.clientName;
-            newRow[2] = clientInfo.clientIp;
-            newRow[3] = clientInfo.subnet;
-            newRow[4] = clientInfo.gateway;
-            newRow[5] = clientInfo.tftpServerIp;
-            newRow[6] = clientInfo.bootFile;
-            newRow[7] = clientInfo.iniFile;
-            newRow[8] = clientInfo.flashBurn;            
-            newRow[9] = clientInfo.isActive;            
-            newRow[10] = clientInfo.clientNewMac;
+            newRow[(int)ClientColumnOrder.ClientMac] = clientInfo.clientMac;
+            newRow[(int)ClientColumnOrder.ClientName] = clientInfo.clientName;
+            newRow[(int)ClientColumnOrder.ClientIp] = clientInfo.clientIp;
+            newRow[(int)ClientColumnOrder.Subnet] = clientInfo.subnet;
+            newRow[(int)ClientColumnOrder.Gateway] = clientInfo.gateway;
+            newRow[(int)ClientColumnOrder.TftpServerIp] = clientInfo.tftpServerIp;
+            newRow[(int)ClientColumnOrder.BootFile] = clientInfo.bootFile;
+            newRow[(int)ClientColumnOrder.IniFile] = clientInfo.iniFile;
+            newRow[(int)ClientColumnOrder.FlashBurn] = clientInfo.flashBurn;            
+            newRow[(int)ClientColumnOrder.IsActive] = clientInfo.isActive;            
+            newRow[(int)ClientColumnOrder.ClientNewMac] = clientInfo.clientNewMac;
             this.mDataView.Table.Rows.Add(newRow);
 
             // add the new row also to the all clientsDataTable            
             DataRow newCopyRow = this.mAllClientsDataTable.NewRow();
-            newCopyRow[0] = clientInfo.clientMac;
-            newCopyRow[1] = clientInfo.clientName;
-            newCopyRow[2] = clientInfo.clientIp;
-            newCopyRow[3] = clientInfo.subnet;
-            newCopyRow[4] = clientInfo.gateway;
-            newCopyRow[5] = clientInfo.tftpServerIp;
-            newCopyRow[6] = clientInfo.bootFile;
-            newCopyRow[7] = clientInfo.iniFile;
-            newCopyRow[8] = clientInfo.flashBurn;
-            newCopyRow[9] = clientInfo.isActive;            
-            newCopyRow[10] = clientInfo.clientNewMac;
+            newCopyRow[(int)ClientColumnOrder.ClientMac] = clientInfo.clientMac;
+            newCopyRow[(int)ClientColumnOrder.ClientName] = clientInfo.clientName;
+            newCopyRow[(int)ClientColumnOrder.ClientIp] = clientInfo.clientIp;
+            newCopyRow[(int)ClientColumnOrder.Subnet] = clientInfo.subnet;
+            newCopyRow[(int)ClientColumnOrder.Gateway] = clientInfo.gateway;
+            newCopyRow[(int)ClientColumnOrder.TftpServerIp] = clientInfo.tftpServerIp;
+            newCopyRow[(int)ClientColumnOrder.BootFile] = clientInfo.bootFile;
+            newCopyRow[(int)ClientColumnOrder.IniFile] = clientInfo.iniFile;
+            newCopyRow[(int)ClientColumnOrder.FlashBurn] = clientInfo.flashBurn;
+            newCopyRow[(int)ClientColumnOrder.IsActive] = clientInfo.isActive;            
+            newCopyRow[(int)ClientColumnOrder.ClientNewMac] = clientInfo.clientNewMac;
             this.mAllClientsDataTable.Rows.Add(newCopyRow);
 
             // Released before saving, since Save takes its own lock.
@@ -382,7 +382,7 @@ namespace ZalviRel
             if (clientInfo.isActive)
             {
                 DataRow activeClientRow = this.GetActiveClientByIp(clientInfo.clientIp);
-                if (activeClientRow != null && !((string)activeClientRow[0]).Equals(clientInfo.clientMac))
+                if (activeClientRow != null && !((string)activeClientRow[(int)ClientColumnOrder.ClientMac]).Equals(clientInfo.clientMac))
                     return UpdateClientResult.ActiveClientIpAlreadyExist;
             }
 
@@ -391,31 +391,31 @@ namespace ZalviRel
             // under the view lock, as Insert and Delete do.
             Monitor.Enter(this.mDataViewLockObject);
             DataRow dataRow = SelectByMac(clientInfo.clientMac);
-            dataRow[1] = clientInfo.clientName;
-            dataRow[2] = clientInfo.clientIp;
-            dataRow[3] = clientInfo.subnet;
-            dataRow[4] = clientInfo.gateway;
-            dataRow[5] = clientInfo.tftpServerIp;
-            dataRow[6] = clientInfo.bootFile;
-            dataRow[7] = clientInfo.iniFile;
-            dataRow[8] = clientInfo.flashBurn;            
-            dataRow[9] = clientInfo.isActive;            
-            dataRow[10] = clientInfo.clientNewMac;
+            dataRow[(int)ClientColumnOrder.ClientName] = clientInfo.clientName;
+            dataRow[(int)ClientColumnOrder.ClientIp] = clientInfo.clientIp;
+            dataRow[(int)ClientColumnOrder.Subnet] = clientInfo.subnet;
+            dataRow[(int)ClientColumnOrder.Gateway] = clientInfo.gateway;
+            dataRow[(int)ClientColumnOrder.TftpServerIp] = clientInfo.tftpServerIp;
+            dataRow[(int)ClientColumnOrder.BootFile] = clientInfo.bootFile;
+            dataRow[(int)ClientColumnOrder.IniFile] = clientInfo.iniFile;
+            dataRow[(int)ClientColumnOrder.FlashBurn] = clientInfo.flashBurn;            
+            dataRow[(int)ClientColumnOrder.IsActive] = clientInfo.isActive;            
+            dataRow[(int)ClientColumnOrder.ClientNewMac] = clientInfo.clientNewMac;
 
             // update the copy table - search by mac
             DataRow copyRow = this.mAllClientsDataTable.Rows.Find(clientInfo.clientMac);           
             // The copy row, found by its primary key, receives the same values so both tables keep
             // matching.
-            copyRow[1] = clientInfo.clientName;
-            copyRow[2] = clientInfo.clientIp;
-            copyRow[3] = clientInfo.subnet;
-            copyRow[4] = clientInfo.gateway;
-            copyRow[5] = clientInfo.tftpServerIp;
-            copyRow[6] = clientInfo.bootFile;
-            copyRow[7] = clientInfo.iniFile;
-            copyRow[8] = clientInfo.flashBurn;            
-            copyRow[9] = clientInfo.isActive;            
-            copyRow[10] = clientInfo.clientNewMac;
+            copyRow[(int)ClientColumnOrder.ClientName] = clientInfo.clientName;
+            copyRow[(int)ClientColumnOrder.ClientIp] = clientInfo.clientIp;
+            copyRow[(int)ClientColumnOrder.Subnet] = clientInfo.subnet;
+            copyRow[(int)ClientColumnOrder.Gateway] = clientInfo.gateway;
+            copyRow[(int)ClientColumnOrder.TftpServerIp] = clientInfo.tftpServerIp;
+            copyRow[(int)ClientColumnOrder.BootFile] = clientInfo.bootFile;
+            copyRow[(int)ClientColumnOrder.IniFile] = clientInfo.iniFile;
+            copyRow[(int)ClientColumnOrder.FlashBurn] = clientInfo.flashBurn;            
+            copyRow[(int)ClientColumnOrder.IsActive] = clientInfo.isActive;            
+            copyRow[(int)ClientColumnOrder.ClientNewMac] = clientInfo.clientNewMac;
 
             Monitor.Exit(this.mDataViewLockObject);
 
@@ -482,22 +482,22 @@ namespace ZalviRel
             // element order of the default file, from DirectoryPath to Directory5, and values are
             // stored as given with no format check; the result is false only when Save throws.
             DataRow prefDr = this.mPrefDataView.Table.Rows[0];
-            prefDr[0] = directoryPath;
-            prefDr[1] = bootpFileMask;
-            prefDr[2] = iniFileMask;
-            prefDr[3] = timeout;
-            prefDr[4] = maxRetransmissions;
-            prefDr[5] = networkInterface;
-            prefDr[6] = defaultSubnetMask;
-            prefDr[7] = defaultGateway;
-            prefDr[8] = defaultTftpServerIp;
-            prefDr[9] = fromResetVersion;
-            prefDr[10] = toResetVersion;
-            prefDr[11] = directory1;
-            prefDr[12] = directory2;
-            prefDr[13] = directory3;
-            prefDr[14] = directory4;
-            prefDr[15] = directory5;
+            prefDr[(int)PreferenceColumnOrder.DirectoryPath] = directoryPath;
+            prefDr[(int)PreferenceColumnOrder.BootpFileMask] = bootpFileMask;
+            prefDr[(int)PreferenceColumnOrder.IniFileMask] = iniFileMask;
+            prefDr[(int)PreferenceColumnOrder.Timeout] = timeout;
+            prefDr[(int)PreferenceColumnOrder.MaxRetransmissions] = maxRetransmissions;
+            prefDr[(int)PreferenceColumnOrder.NetworkInterface] = networkInterface;
+            prefDr[(int)PreferenceColumnOrder.DefaultSubnetMask] = defaultSubnetMask;
+            prefDr[(int)PreferenceColumnOrder.DefaultGateway] = defaultGateway;
+            prefDr[(int)PreferenceColumnOrder.DefaultTftpServerIp] = defaultTftpServerIp;
+            prefDr[(int)PreferenceColumnOrder.FromResetVersion] = fromResetVersion;
+            prefDr[(int)PreferenceColumnOrder.ToResetVersion] = toResetVersion;
+            prefDr[(int)PreferenceColumnOrder.Directory1] = directory1;
+            prefDr[(int)PreferenceColumnOrder.Directory2] = directory2;
+            prefDr[(int)PreferenceColumnOrder.Directory3] = directory3;
+            prefDr[(int)PreferenceColumnOrder.Directory4] = directory4;
+            prefDr[(int)PreferenceColumnOrder.Directory5] = directory5;
 
             try
             {
@@ -525,9 +525,9 @@ namespace ZalviRel
                 // Overwrites subnet (3), gateway (4) and TFTP server IP (5) on every client,
                 // active or not, first in the copy table and then, under the view lock, in the
                 // clients table; other columns are left untouched.
-                dr[5] = newTftpServerIp;
-                dr[3] = newSubnetMask;
-                dr[4] = newDefaultGateway;
+                dr[(int)ClientColumnOrder.TftpServerIp] = newTftpServerIp;
+                dr[(int)ClientColumnOrder.Subnet] = newSubnetMask;
+                dr[(int)ClientColumnOrder.Gateway] = newDefaultGateway;
             }
 
             // make changes on the main data table
@@ -535,9 +535,9 @@ namespace ZalviRel
 
             foreach (DataRow dr in this.mDataView.Table.Rows)
             {
-                dr[5] = newTftpServerIp;
-                dr[3] = newSubnetMask;
-                dr[4] = newDefaultGateway;
+                dr[(int)ClientColumnOrder.TftpServerIp] = newTftpServerIp;
+                dr[(int)ClientColumnOrder.Subnet] = newSubnetMask;
+                dr[(int)ClientColumnOrder.Gateway] = newDefaultGateway;
             }
 
             Monitor.Exit(this.mDataViewLockObject);

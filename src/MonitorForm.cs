@@ -228,7 +228,7 @@ namespace ZalviRel
             }
             
             //check that the tftp server ip is one of the local machine valid ip
-            prefIp = IPAddress.Parse(preferencesRow[8].ToString());
+            prefIp = IPAddress.Parse(preferencesRow[(int)PreferenceColumnOrder.DefaultTftpServerIp].ToString());
             if (!LocalNetworkInterfaces.ContainsValue(prefIp))
             {
                 // The break at the end means only the first interface is ever used. The loop acts
@@ -248,22 +248,22 @@ namespace ZalviRel
 
                     //execute an update on preferences database table to the new local ip address, and its interface's subnet mask
                     if (!mClientsDatabaseActions.UpdatePreferences
-                        (preferencesRow[0].ToString(),
-                         preferencesRow[1].ToString(),
-                         preferencesRow[2].ToString(),
-                         preferencesRow[3].ToString(),
-                         preferencesRow[4].ToString(),
+                        (preferencesRow[(int)PreferenceColumnOrder.DirectoryPath].ToString(),
+                         preferencesRow[(int)PreferenceColumnOrder.BootpFileMask].ToString(),
+                         preferencesRow[(int)PreferenceColumnOrder.IniFileMask].ToString(),
+                         preferencesRow[(int)PreferenceColumnOrder.Timeout].ToString(),
+                         preferencesRow[(int)PreferenceColumnOrder.MaxRetransmissions].ToString(),
                          interf,
                          LocalNetworkInterfacesMask[interf].ToString(),
                          localGateway,
                          LocalNetworkInterfaces[interf].ToString(),
-                         preferencesRow[9].ToString(),
-                         preferencesRow[10].ToString(),
-                         preferencesRow[11].ToString(),
-                         preferencesRow[12].ToString(),
-                         preferencesRow[13].ToString(),
-                         preferencesRow[14].ToString(),
-                         preferencesRow[15].ToString()))
+                         preferencesRow[(int)PreferenceColumnOrder.FromResetVersion].ToString(),
+                         preferencesRow[(int)PreferenceColumnOrder.ToResetVersion].ToString(),
+                         preferencesRow[(int)PreferenceColumnOrder.Directory1].ToString(),
+                         preferencesRow[(int)PreferenceColumnOrder.Directory2].ToString(),
+                         preferencesRow[(int)PreferenceColumnOrder.Directory3].ToString(),
+                         preferencesRow[(int)PreferenceColumnOrder.Directory4].ToString(),
+                         preferencesRow[(int)PreferenceColumnOrder.Directory5].ToString()))
                     {
                         // A failed save only shows a message. The chosen local IP is still
                         // returned and used for this session.
@@ -505,16 +505,16 @@ namespace ZalviRel
             DataRow row = this.mDgvDataTable.NewRow();
             // For BootP rows, the Client column holds the MAC, which later lets the double-click
             // handler pass it as a MAC.
-            row[1] = messageObj.clientMac;
-            row[2] = DateTime.Today;
-            row[3] = String.Format("{0:HH:mm:ss.ff}", DateTime.Now);
-            row[4] = messageObj.clientStatus;
+            row[(int)DataTableColumnOrder.Client] = messageObj.clientMac;
+            row[(int)DataTableColumnOrder.Date] = DateTime.Today;
+            row[(int)DataTableColumnOrder.Time] = String.Format("{0:HH:mm:ss.ff}", DateTime.Now);
+            row[(int)DataTableColumnOrder.Status] = messageObj.clientStatus;
             // The assigned client IP goes in the New IP / File column, which the Reset menu reads
             // (grid Cells[4]) as the reset target for ClientFound rows.
-            row[5] = messageObj.clientIpAddress;
-            row[6] = messageObj.clientName;
+            row[(int)DataTableColumnOrder.NewIpOrFile] = messageObj.clientIpAddress;
+            row[(int)DataTableColumnOrder.ClientName] = messageObj.clientName;
             // A BootP row has no transfer, so its progress is fixed at -1.
-            row[7] = -1;
+            row[(int)DataTableColumnOrder.Progress] = -1;
             this.mDgvDataTable.Rows.Add(row);
             // Mono sizes the AllCells columns, and the Fill columns to the rest, only on layout.
             this.dgvMonitorForm.PerformLayout();
@@ -540,13 +540,13 @@ namespace ZalviRel
             DataRow row = this.mDgvDataTable.NewRow();
             // TFTP rows put the client's IP, not its MAC, in the Client column. The Reset menu
             // reads this cell for TFTP statuses.
-            row[1] = messageObj.clientIpEndPoint.Address.ToString();
-            row[2] = DateTime.Today;
-            row[3] = String.Format("{0:HH:mm:ss.ff}", DateTime.Now);
-            row[4] = messageObj.clientStatus;
-            row[5] = messageObj.clientFileName;
-            row[6] = "";
-            row[7] = progress;
+            row[(int)DataTableColumnOrder.Client] = messageObj.clientIpEndPoint.Address.ToString();
+            row[(int)DataTableColumnOrder.Date] = DateTime.Today;
+            row[(int)DataTableColumnOrder.Time] = String.Format("{0:HH:mm:ss.ff}", DateTime.Now);
+            row[(int)DataTableColumnOrder.Status] = messageObj.clientStatus;
+            row[(int)DataTableColumnOrder.NewIpOrFile] = messageObj.clientFileName;
+            row[(int)DataTableColumnOrder.ClientName] = "";
+            row[(int)DataTableColumnOrder.Progress] = progress;
             this.mDgvDataTable.Rows.Add(row);
             this.dgvMonitorForm.PerformLayout();
 
@@ -557,7 +557,7 @@ namespace ZalviRel
 
             // The id was assigned by NewRow above. The private worker reports back with it so
             // UpdateMonitorRow can find this row, and the same id keys the worker dictionary.
-            CreateTftpPrivateServerBackgroundWorker((int)row[0], messageObj.clientIpEndPoint, messageObj.clientFileName);
+            CreateTftpPrivateServerBackgroundWorker((int)row[(int)DataTableColumnOrder.Id], messageObj.clientIpEndPoint, messageObj.clientFileName);
         }
 
         /*
@@ -637,9 +637,9 @@ namespace ZalviRel
                 return;
             // Writes the status name and percentage straight into the bound row, and the grid
             // refreshes from the binding.
-            bool statusChanged = !row[4].Equals(messageObj.clientStatus.ToString());
-            row[4] = messageObj.clientStatus.ToString();
-            row[7] = progressPercentage;
+            bool statusChanged = !row[(int)DataTableColumnOrder.Status].Equals(messageObj.clientStatus.ToString());
+            row[(int)DataTableColumnOrder.Status] = messageObj.clientStatus.ToString();
+            row[(int)DataTableColumnOrder.Progress] = progressPercentage;
             // The layout measures every row, so it runs for a new status, not for each progress step.
             if (statusChanged)
             {
@@ -677,10 +677,10 @@ namespace ZalviRel
             DataRow prefDataRow = this.mClientsDatabaseActions.mPrefDataView.Table.Rows[0];
             // Preference column 8 is the TFTP server IP (the same column GetLocalIp checks and
             // rewrites). Columns 9 and 10 are passed through unchanged.
-            TpncpResetInfo tpncpResetInfo = new TpncpResetInfo(prefDataRow[8].ToString(),
+            TpncpResetInfo tpncpResetInfo = new TpncpResetInfo(prefDataRow[(int)PreferenceColumnOrder.DefaultTftpServerIp].ToString(),
                                                                 clientToReset,
-                                                                prefDataRow[9].ToString(),
-                                                                prefDataRow[10].ToString());
+                                                                prefDataRow[(int)PreferenceColumnOrder.FromResetVersion].ToString(),
+                                                                prefDataRow[(int)PreferenceColumnOrder.ToResetVersion].ToString());
                                                                 
 
             // A separate thread is used so the reset does not block the UI. The thread gets the
@@ -763,11 +763,11 @@ namespace ZalviRel
             // Only rows with a BootP status qualify, because only those rows store a MAC in the
             // Client cell (grid Cells[0]). Cells[3] is the Status column. The row comes from
             // CurrentRow, which is the clicked row after a double-click.
-            if (e.RowIndex >= 0 && (((DataGridView)sender).CurrentRow.Cells[3].Value.ToString().Equals(BootpClientStatus.ClientNotFound.ToString())
-                                    || ((DataGridView)sender).CurrentRow.Cells[3].Value.ToString().Equals(BootpClientStatus.ClientFound.ToString())
-                                    || (((DataGridView)sender).CurrentRow.Cells[3].Value.ToString().Equals(BootpClientStatus.ClientDisabled.ToString()))))
+            if (e.RowIndex >= 0 && (((DataGridView)sender).CurrentRow.Cells[(int)GridViewColumnOrder.Status].Value.ToString().Equals(BootpClientStatus.ClientNotFound.ToString())
+                                    || ((DataGridView)sender).CurrentRow.Cells[(int)GridViewColumnOrder.Status].Value.ToString().Equals(BootpClientStatus.ClientFound.ToString())
+                                    || (((DataGridView)sender).CurrentRow.Cells[(int)GridViewColumnOrder.Status].Value.ToString().Equals(BootpClientStatus.ClientDisabled.ToString()))))
             {
-                String clientMac = ((DataGridView)sender).CurrentRow.Cells[0].Value.ToString();
+                String clientMac = ((DataGridView)sender).CurrentRow.Cells[(int)GridViewColumnOrder.Client].Value.ToString();
                 ViewClientDetailesFromMonitor(clientMac);
             }
         }
@@ -800,16 +800,16 @@ namespace ZalviRel
                 DataGridViewRow selectedRow = this.dgvMonitorForm.SelectedRows[0];
                 // Status text is matched by enum member name, and BootP statuses are checked
                 // before TFTP ones. A status matching neither enum does nothing.
-                if (Enum.IsDefined(typeof(BootpClientStatus), selectedRow.Cells[3].Value.ToString()))
+                if (Enum.IsDefined(typeof(BootpClientStatus), selectedRow.Cells[(int)GridViewColumnOrder.Status].Value.ToString()))
                 {
-                    BootpClientStatus bootpStatus = (BootpClientStatus)Enum.Parse(typeof(BootpClientStatus), selectedRow.Cells[3].Value.ToString());
+                    BootpClientStatus bootpStatus = (BootpClientStatus)Enum.Parse(typeof(BootpClientStatus), selectedRow.Cells[(int)GridViewColumnOrder.Status].Value.ToString());
                     switch (bootpStatus)
                     {
                         case BootpClientStatus.ClientFound:
                             // For ClientFound rows the target is grid Cells[4], the New IP / File
                             // column, which holds the assigned IP for BootP rows. Disabled and
                             // not-found clients are not reset.
-                            this.ResetBoard(selectedRow.Cells[4].Value.ToString());
+                            this.ResetBoard(selectedRow.Cells[(int)GridViewColumnOrder.NewIpOrFile].Value.ToString());
                             break;
                         case BootpClientStatus.ClientDisabled:
                         case BootpClientStatus.ClientNotFound:                            
@@ -817,9 +817,9 @@ namespace ZalviRel
                             break;
                     }
                 }
-                else if (Enum.IsDefined(typeof(TftpClientStatus), selectedRow.Cells[3].Value.ToString()))
+                else if (Enum.IsDefined(typeof(TftpClientStatus), selectedRow.Cells[(int)GridViewColumnOrder.Status].Value.ToString()))
                 {
-                    TftpClientStatus tftpStatus = (TftpClientStatus)Enum.Parse(typeof(TftpClientStatus), selectedRow.Cells[3].Value.ToString());
+                    TftpClientStatus tftpStatus = (TftpClientStatus)Enum.Parse(typeof(TftpClientStatus), selectedRow.Cells[(int)GridViewColumnOrder.Status].Value.ToString());
                     switch (tftpStatus)
                     {
                         case TftpClientStatus.Finished:
@@ -832,7 +832,7 @@ namespace ZalviRel
                             // For TFTP rows the target is grid Cells[0], the Client column, which
                             // holds the client IP taken from the TFTP endpoint. A row still
                             // Loading is never reset.
-                            this.ResetBoard(selectedRow.Cells[0].Value.ToString());
+                            this.ResetBoard(selectedRow.Cells[(int)GridViewColumnOrder.Client].Value.ToString());
                             break;
                         case TftpClientStatus.Loading:
                         default:

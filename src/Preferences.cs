@@ -104,28 +104,28 @@ namespace ZalviRel
         private void InitializeControlsValues()
         {
             comboBoxDirectory.Items.Clear();
-            comboBoxDirectory.Text = mPreferencesRow[0].ToString();
-            folderBrowserDialog1.SelectedPath = mPreferencesRow[0].ToString();
+            comboBoxDirectory.Text = mPreferencesRow[(int)PreferenceColumnOrder.DirectoryPath].ToString();
+            folderBrowserDialog1.SelectedPath = mPreferencesRow[(int)PreferenceColumnOrder.DirectoryPath].ToString();
 
             // The five history slots always go in, even when empty, so the combo box always holds
             // exactly five items, which Apply relies on when it shifts them.
-            comboBoxDirectory.Items.Add(mPreferencesRow[11].ToString());
-            comboBoxDirectory.Items.Add(mPreferencesRow[12].ToString());
-            comboBoxDirectory.Items.Add(mPreferencesRow[13].ToString());
-            comboBoxDirectory.Items.Add(mPreferencesRow[14].ToString());
-            comboBoxDirectory.Items.Add(mPreferencesRow[15].ToString());
+            comboBoxDirectory.Items.Add(mPreferencesRow[(int)PreferenceColumnOrder.Directory1].ToString());
+            comboBoxDirectory.Items.Add(mPreferencesRow[(int)PreferenceColumnOrder.Directory2].ToString());
+            comboBoxDirectory.Items.Add(mPreferencesRow[(int)PreferenceColumnOrder.Directory3].ToString());
+            comboBoxDirectory.Items.Add(mPreferencesRow[(int)PreferenceColumnOrder.Directory4].ToString());
+            comboBoxDirectory.Items.Add(mPreferencesRow[(int)PreferenceColumnOrder.Directory5].ToString());
 
-            txtBxBootpFileMask.Text = mPreferencesRow[1].ToString();
-            txtbxIniFileMask.Text = mPreferencesRow[2].ToString();
-            txtBxTimeout.Text = mPreferencesRow[3].ToString();
-            txtBxMaxRetransmissions.Text = mPreferencesRow[4].ToString();
+            txtBxBootpFileMask.Text = mPreferencesRow[(int)PreferenceColumnOrder.BootpFileMask].ToString();
+            txtbxIniFileMask.Text = mPreferencesRow[(int)PreferenceColumnOrder.IniFileMask].ToString();
+            txtBxTimeout.Text = mPreferencesRow[(int)PreferenceColumnOrder.Timeout].ToString();
+            txtBxMaxRetransmissions.Text = mPreferencesRow[(int)PreferenceColumnOrder.MaxRetransmissions].ToString();
 
             // Retrieves all the availble IP addresses on all the network interfaces on this machine.
             GetNetworkInterfaces();
 
             // With no stored adapter the first one found is picked, and with no adapters at all
             // the text is cleared.
-            if (mPreferencesRow[5].ToString().Equals(String.Empty))
+            if (mPreferencesRow[(int)PreferenceColumnOrder.NetworkInterface].ToString().Equals(String.Empty))
             {
                 if (cmbBxNetworkInterface.Items.Count > 0)
                     cmbBxNetworkInterface.SelectedIndex = 0;
@@ -138,8 +138,8 @@ namespace ZalviRel
                 {
                     // A stored adapter name that is no longer up is replaced by the first adapter
                     // in the list.
-                    if (mIpAddressPerInterface.ContainsKey(mPreferencesRow[5].ToString()) == true)
-                        cmbBxNetworkInterface.SelectedValue = mPreferencesRow[5].ToString();
+                    if (mIpAddressPerInterface.ContainsKey(mPreferencesRow[(int)PreferenceColumnOrder.NetworkInterface].ToString()) == true)
+                        cmbBxNetworkInterface.SelectedValue = mPreferencesRow[(int)PreferenceColumnOrder.NetworkInterface].ToString();
                     else
                         cmbBxNetworkInterface.SelectedIndex = 0;
                 }
@@ -173,8 +173,8 @@ namespace ZalviRel
             }
 
             // Initializing the reset versions range
-            txtBxFromVersion.Text = mPreferencesRow[9].ToString();
-            txtbxToVersion.Text = mPreferencesRow[10].ToString();
+            txtBxFromVersion.Text = mPreferencesRow[(int)PreferenceColumnOrder.FromResetVersion].ToString();
+            txtbxToVersion.Text = mPreferencesRow[(int)PreferenceColumnOrder.ToResetVersion].ToString();
         }
 
         // Retrieves the availble IP addresses of the network interface on this machine.
@@ -285,7 +285,7 @@ namespace ZalviRel
                 // Compared with the stored value in column 8 before saving; after a successful
                 // save the flag decides whether the restart notice is shown.
                 bool isServerIpChanged = false;
-                if (ipAddressControlTftpServerIp.Text.Equals(mPreferencesRow[8].ToString()) == false)
+                if (ipAddressControlTftpServerIp.Text.Equals(mPreferencesRow[(int)PreferenceColumnOrder.DefaultTftpServerIp].ToString()) == false)
                     isServerIpChanged = true;
 
                 // Updating the new preferences in the database

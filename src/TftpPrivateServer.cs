@@ -63,15 +63,15 @@ namespace ZalviRel
             mPreferencesRow = preferencesRow;
 
             //*** use local IP address from the database ***
-            IPAddress localAddress = IPAddress.Parse(mPreferencesRow[8].ToString());
+            IPAddress localAddress = IPAddress.Parse(mPreferencesRow[(int)PreferenceColumnOrder.DefaultTftpServerIp].ToString());
             IPEndPoint localEndPoint = new IPEndPoint(localAddress, 0);
             mPrivateServerUdpClient = new UdpClient(localEndPoint);
              
             mClientIpEndPoint = clientInfo.clientIpEndPoint;
             mFullFilePath = clientInfo.clientFileName;
             mId = clientInfo.clientId;
-            mTimeOut = int.Parse(mPreferencesRow[3].ToString());
-            mNumberOfRetransmissions = int.Parse(mPreferencesRow[4].ToString());
+            mTimeOut = int.Parse(mPreferencesRow[(int)PreferenceColumnOrder.Timeout].ToString());
+            mNumberOfRetransmissions = int.Parse(mPreferencesRow[(int)PreferenceColumnOrder.MaxRetransmissions].ToString());
             mCurrentReadStream = null;
             mReadStreamReader = null;
             mBackgroundWorker = worker;
@@ -153,7 +153,7 @@ namespace ZalviRel
             // The first two bytes are the TFTP Error Code (i.e. 00 05 00 00).
             // The bytes after the Error Code request are the error message followed by 00
             msgByte[0] = 0;
-            msgByte[1] = 5;
+            msgByte[1] = (byte)TftpOpcodes.TFTP_ERROR;
             msgByte[2] = 0;
             msgByte[3] = 0;
 
@@ -333,7 +333,7 @@ namespace ZalviRel
 
             // *** OPCODE DATA ***
             data[0] = 0;
-            data[1] = 3;
+            data[1] = (byte)TftpOpcodes.TFTP_DATA;
 
             // *** BLOCK NUMBER ***
             data[2] = (byte)((mBlockCounter & 0xFF00) / 256);
