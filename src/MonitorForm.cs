@@ -179,7 +179,6 @@ namespace ZalviRel
              */
             Dictionary<string, IPAddress> LocalNetworkInterfacesMask = new Dictionary<string, IPAddress>();
 
-            String interfaceName;
             IPAddress localIp;
             IPAddress prefIp;
             NetworkInterface[] adapters;
