@@ -81,12 +81,13 @@ namespace ZalviRel.Tests
         public ClientConfiguration Clients;
         public Preferences Preferences;
         public DatabaseActions Database;
+        private readonly Thread uiThread;
 
         public ProgramFixture()
         {
             File.Delete(TestSupport.DatabaseFile);
             ManualResetEvent ready = new ManualResetEvent(false);
-            Thread uiThread = new Thread(() =>
+            uiThread = new Thread(() =>
             {
                 MainForm = Program.CreateMainForm();
                 MainForm.Shown += (sender, e) => ready.Set();
@@ -117,8 +118,12 @@ namespace ZalviRel.Tests
         {
             List<string> texts = new List<string>();
             IAsyncResult result = MainForm.BeginInvoke(action);
+            DateTime end = DateTime.Now.AddMinutes(1);
             while (!result.AsyncWaitHandle.WaitOne(50))
             {
+                if (DateTime.Now > end)
+                    Assert.Fail("the window's thread is still busy; open forms: "
+                        + string.Join(", ", Ui(() => Application.OpenForms.Cast<Form>().Select(form => form.GetType().Name).ToArray())));
                 MainForm.Invoke((Action)(() => AnswerMessageBoxes(texts, answer)));
             }
             MainForm.EndInvoke(result);
@@ -154,7 +159,10 @@ namespace ZalviRel.Tests
 
         public void Dispose()
         {
-            MainForm.BeginInvoke((Action)(() => MainForm.Dispose()));
+            // Ends the window's message loop before the runner exits, so the runtime does not
+            // stop that thread inside Windows Forms.
+            MainForm.Invoke((Action)(() => MainForm.Dispose()));
+            Assert.True(uiThread.Join(10000), "the window's thread did not end");
         }
     }
 
