@@ -1073,7 +1073,14 @@ namespace ZalviRel
 
                 if (userAnswer == DialogResult.Yes)
                 {
-                    mClientsDatabaseActions.Delete(dgvClients.SelectedRows[0].Cells[(int)ClientColumnOrder.ClientMac].Value.ToString());
+                    DataGridViewRow selectedRow = dgvClients.SelectedRows[0];
+                    string mac = selectedRow.Cells[(int)ClientColumnOrder.ClientMac].Value.ToString();
+                    // While the row is removed, Mono's grid moves its current cell to the binding
+                    // position and then off the removed row, onto a row whose client is already gone,
+                    // and selects it; so the position is put on this row and no current cell is left.
+                    mBindingSource.Position = selectedRow.Index;
+                    dgvClients.CurrentCell = null;
+                    mClientsDatabaseActions.Delete(mac);
                     // Set new selected value only if one exist
                     if (dgvClients.Rows.Count > 0)
                     {

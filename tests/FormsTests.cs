@@ -53,7 +53,10 @@ namespace ZalviRel.Tests
             {
                 DataGridView grid = Control<DataGridView>("dgvClients");
                 grid.ClearSelection();
-                grid.Rows.Cast<DataGridViewRow>().Single(row => (string)row.Cells[0].Value == mac).Selected = true;
+                DataGridViewRow clicked = grid.Rows.Cast<DataGridViewRow>().Single(row => (string)row.Cells[0].Value == mac);
+                // A click makes the row's first cell the current cell, as well as selecting the row.
+                grid.CurrentCell = clicked.Cells[0];
+                clicked.Selected = true;
             });
         }
 
@@ -130,6 +133,22 @@ namespace ZalviRel.Tests
             while (program.Ui(() => Control<DataGridView>("dgvClients").Rows.Count) > 0)
                 Click("buttonDelete", "Yes");
             Assert.False(program.Ui(() => Control<Panel>("pnlEnableDisableConfiguration").Enabled));
+
+            // Deleting a row that is not the last keeps the window open and loads the first remaining
+            // client, also when that client is deleted next without a click.
+            program.Ui(() =>
+            {
+                for (int last = 2; last <= 4; last++)
+                    program.Database.InsertNewClientsInformation(TestSupport.Client("00-90-8f-22-00-0" + last, "10.1.5." + last));
+            });
+            Select("00-90-8f-22-00-03");
+            foreach (string[] left in new[] { new[] { "00-90-8f-22-00-02", "00-90-8f-22-00-04" }, new[] { "00-90-8f-22-00-04" } })
+            {
+                Click("buttonDelete", "Yes");
+                Assert.True(program.Ui(() => program.MainForm.Visible));
+                Assert.Equal(left, new DatabaseActions().mDataView.Cast<DataRowView>().Select(row => (string)row[0]).OrderBy(mac => mac));
+                Assert.Equal(left[0], program.Ui(() => Control<MaskedTextBox>("maskedTxtBxClientMac").Text));
+            }
         }
 
         [Fact]
